@@ -1,0 +1,12 @@
+using FenroTro.AppContents.ViewModel;
+using FenroTro.Library;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace FenroTro.AppContents.View
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class TimerView : ContentPage
+    {
+    }
+}

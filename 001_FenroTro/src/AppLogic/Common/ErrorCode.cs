@@ -1,0 +1,45 @@
+namespace FenroTro.AppLogic.Common
+{
+    /// <summary>
+    /// Error code ranges: 0 is success, client codes start at 10000 and 20000, system codes at
+    /// 30000 and server codes at 40000. A new code must stay inside its range.
+    /// </summary>
+    public class ErrorCode
+    {
+        //*********************************************
+        //
+        // 서버로 보내는 메시지 에러코드 체계
+        // C#측에서는 Client.SysConfig에 정의된 에러코드만 보내도록 한다.
+        //
+        //*********************************************
+        // 클라이언트 -> 서버 전송 메시지 에러코드.
+        //*********************************************
+        public const int SUCCESS                                = (int)0;
+        public const int CLIENT_HAVE_NO_ERROR                   = (int)0;
+
+        //*********************************
+        // 기본 에러 코드.
+        //*********************************
+        public const int SUCCESS_FROM_SERVER                    = (int)0;
+
+        /// <summary>
+        /// The constant names spell CDOE; only the names are affected, not the values.
+        /// </summary>
+        public const int BASE_CDOE_INIT_CLIENT                  = (int)10000;
+        public const int BASE_CDOE_RUN_CLIENT                   = (int)20000;
+        public const int BASE_CODE_SYSTEM                       = (int)30000;   // (클라이언트 -> 서버 전송 / 서버 -> 클라이언트 전송) 시스템.
+        public const int BASE_CODE_SERVER                       = (int)40000;   // (클라이언트 -> 서버 전송 / 서버 -> 클라이언트 전송) 서버.
+
+        public const int SYSTEM_REQUEST_TIME_OUT                = (int)30001;   // 시스템 : 요청 시간 초과.
+        public const int SYSTEM_REQUEST_FAILED                  = (int)30002;   // 시스템 : 요청 실패.
+        public const int SYSTEM_JSON_PARSE_ERROR                = (int)30003;   // 시스템 : json 파싱 실패.
+
+        public const int SYSTEM_NOT_EXIST_JSON_ERROR_CODE       = (int)30004;   // 시스템 : json error code 항목이 존재하지 않음.
+        public const int SYSTEM_FAIL_DESERIALIZE_JSON           = (int)30005;   // 시스템 : json deserialzie 실패.
+
+        /// <summary>
+        /// Server-range code (40000 base), e.g. 40401 for a comment that was already deleted.
+        /// </summary>
+        public const int ALREADY_DELETED_COMMENT                = (int)40401;   // 이미 삭제된 게임 코맨트.
+    }
+}
