@@ -1,7 +1,7 @@
 using FenroTro.AppContents.Model;
 using FenroTro.AppLogic.Common;
 using FenroTro.AppLogic.Systems;
-using FenroTro.AppLogic.Systems.InfoSys;
+using static FenroTro.AppLogic.Systems.InfoSys;
 using FenroTro.Localization;
 using System.Threading.Tasks;
 using Xamarin.Forms;
@@ -71,7 +71,7 @@ namespace FenroTro
 		protected override void OnSleep ()
 		{
 			LR_app_state = LRAppState.sleep;
-			Util.TMCSendByCMD<LRAppStateData> (new LRAppStateData (LR_app_state));
+			Util.TMCSendByCMD<LRAppStateData> (new LRAppStateData (LR_app_state), ClassCmdID.NOTIFY_APP_STATE);
 		}
 		protected override void OnResume ()
 		{
@@ -79,7 +79,7 @@ namespace FenroTro
 			// Pending local notifications are cleared on every resume before the new state is
 			// sent.
 			Util.CancelAllPendingLocalNotification ();
-			Util.TMCSendByCMD<LRAppStateData> (new LRAppStateData (LR_app_state));
+			Util.TMCSendByCMD<LRAppStateData> (new LRAppStateData (LR_app_state), ClassCmdID.NOTIFY_APP_STATE);
 		}
 
 

@@ -9,7 +9,6 @@ using FenroTro.AppLogic.Common;
 using FenroTro.AppContents.ViewModel;
 using FenroTro.AppContents.ViewModel.Base;
 using FenroTro.AppContents.View;
-using FenroTro.AppContents.View.Base;
 
 namespace FenroTro.AppContents
 {

@@ -32,7 +32,7 @@ namespace FenroTro.MarkupExtension
             }
 
             // The null assembly argument leaves assembly resolution to Xamarin.Forms.
-            ImageSource img = ImageSource.FromResource(Res_id, null);
+            ImageSource img = ImageSource.FromResource(Res_id, (System.Reflection.Assembly)null);
             if (img == null)
             {
                 // A failed lookup is only logged. The null image is still returned to the layout.

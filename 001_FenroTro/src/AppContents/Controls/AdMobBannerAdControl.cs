@@ -2,7 +2,7 @@ using Xamarin.Forms;
 
 namespace FenroTro.AppContents.Controls
 {
-    public class AdMobBannerAdControl : View
+    public class AdMobBannerAdControl : Xamarin.Forms.View
     {
         public string AdUnitId
         {

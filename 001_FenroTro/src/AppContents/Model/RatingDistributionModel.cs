@@ -1,3 +1,4 @@
+using FenroTro.AppData;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,10 +1,9 @@
-using FenroTro.AppLogic.Controller;
 using FenroTro.AppLogic.Systems;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZXing;
-using static FenroTro.AppLogic.Common.Enum;
+using FenroTro.AppLogic.Common;
 using static FenroTro.AppLogic.Common.Util;
 
 namespace FenroTro.AppContents.View
@@ -41,7 +40,7 @@ namespace FenroTro.AppContents.View
                 await UISys.Get.NaviateBackAsync();
                 // Sent after navigating back, so the previous screen is showing when the code
                 // arrives; a null result sends an empty string.
-                TMCSendByCMD(result is null ? "" : result.Text, EventKey.GET_RQ_BY_BARCODE_SCANNER_DQ1);
+                TMCSendByCMD(result is null ? "" : result.Text, ClassCmdID.RESULT_SCAN_BARCODE);
             });
         }
         public void FlashButtonClickedInBarcodeScan(Button sender, EventArgs e)

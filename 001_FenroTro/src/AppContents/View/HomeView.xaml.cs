@@ -9,7 +9,6 @@ using FenroTro.AppLogic.Systems;
 
 using FenroTro.AppContents.ViewModel;
 using FenroTro.AppContents.ViewModel.Base;
-using FenroTro.AppContents.View.Base;
 
 namespace FenroTro.AppContents.View
 {

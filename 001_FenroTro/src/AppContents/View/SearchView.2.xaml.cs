@@ -1,8 +1,5 @@
 using FFImageLoading;
-using FenroTro.AppContents.Entity.DataCache;
-using FenroTro.BaseContent;
 using FenroTro.MarkupExtension;
-using Utility.Singleton;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -10,6 +7,42 @@ namespace FenroTro.AppContents.View
 {
     public partial class SearchView : ContentPage
     {
+        // The page's named views; there is no XAML, so InitializeComponent creates them.
+        private SearchBar RamenSearchBar;
+        private ScrollView SearchWordListScrollView;
+        private StackLayout RecentSearchWordList;
+        private StackLayout PopularSearchWordList;
+        private ListView Auto_complete_list;
+        private ListView RamenListView;
+
+        // Item templates: each row is built by the page's factory for that list.
+        private abstract class ItemTemplate
+        {
+            internal SearchView root;
+            internal object[] parentValues;
+            internal abstract object LoadDataTemplate();
+        }
+
+        private class RecentSearchWordTemplate : ItemTemplate
+        {
+            internal override object LoadDataTemplate() => root.CreateRecentSearchWordTemplate().CreateContent();
+        }
+
+        private class PopularSearchWordTemplate : ItemTemplate
+        {
+            internal override object LoadDataTemplate() => root.CreatePopularSearchWordTemplate().CreateContent();
+        }
+
+        private class AutoCompleteTemplate : ItemTemplate
+        {
+            internal override object LoadDataTemplate() => root.CreateAutoCompleteTemplate().CreateContent();
+        }
+
+        private class RamenResultTemplate : ItemTemplate
+        {
+            internal override object LoadDataTemplate() => root.CreateRamenItemCell();
+        }
+
         /// <summary>
         /// Builds the page in code; Res falls back to application resources when the page lacks the
         /// key.

@@ -3,25 +3,16 @@ namespace FenroTro.AppContents.View
     using System.Net.Http;
     using Autofac;
     using Newtonsoft.Json;
-    using Rg.Plugins.Popup.Extensions;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
     using ZXing.Net.Mobile.Forms;
     using FenroTro.AppContents.Controls;
     using FenroTro.AppContents.Model;
-    using FenroTro.Commons;
-    using FenroTro.Commons.Extensions;
     using Plugin.SimpleAudioPlayer;
     using static Xamarin.Essentials.Permissions;
 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SearchView : ContentPage
     {
-        public SearchView()
-        {
-            InitializeComponent();
-        }
-
         // Item template for a recent search word row.
         private DataTemplate CreateRecentSearchWordTemplate()
         {

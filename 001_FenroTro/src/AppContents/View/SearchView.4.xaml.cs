@@ -1,6 +1,4 @@
 using FenroTro.AppContents.ViewModel;
-using FenroTro.BravetoApiUse;
-using FenroTro.Models;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -10,14 +8,8 @@ namespace FenroTro.AppContents.View
     ///<summary>
     ///搜寻页面
     ///</summary>
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SearchView : ContentPage
     {
-        public SearchView()
-        {
-            InitializeComponent();
-        }
-
         ///<summary>
         ///热门搜索词模板
         ///</summary>
@@ -31,7 +23,7 @@ namespace FenroTro.AppContents.View
                 // The row's own BindingContext is the data item, so the command is reached through
                 // the named list's BindingContext, which holds the page's view model.
                 tap.SetBinding(TapGestureRecognizer.CommandProperty,
-                    new Binding("BindingContext.BTCommandSelectPopularSearchWord", source: FindByName("PopularSearchWordList")));
+                    new Binding("BindingContext.BTCommandSelectPopularSearchWord", source: PopularSearchWordList));
                 // "." passes the whole tapped item as the command parameter, not just the
                 // displayed word.
                 tap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
@@ -81,7 +73,7 @@ namespace FenroTro.AppContents.View
                 // Same pattern as the popular list: the command is looked up on the BindingContext
                 // of the auto-complete list, while the row stays bound to its item.
                 tap.SetBinding(TapGestureRecognizer.CommandProperty,
-                    new Binding("BindingContext.BTCommandSelectAutoComplete", source: FindByName("Auto_complete_list")));
+                    new Binding("BindingContext.BTCommandSelectAutoComplete", source: Auto_complete_list));
                 tap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
                 grid.GestureRecognizers.Add(tap);
 

@@ -1,8 +1,6 @@
 using ZXing;
-using FenroTro.AppContents.View.Popup;
 using FenroTro.AppContents.ViewModel;
 using FenroTro.MarkupExtension;
-using FenroTro.Service;
 using FFImageLoading.Forms;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;

@@ -195,7 +195,7 @@ namespace FenroTro.AppContents.ViewModel
         /// </summary>
         private string MakeSearchWord( StringBuilder sb, string param_1, string param_2)
         {
-            if (sb.IsNull())
+            if (null == sb)
                 return "";
 
             sb.Clear();

@@ -2,7 +2,6 @@ using FenroTro.AppContents.Common;
 using FenroTro.AppContents.Validations;
 using FenroTro.AppContents.ViewModel;
 using FenroTro.AppLogic.Data;
-using FenroTro.AppLogic.MC;
 using FenroTro.AppLogic.Systems;
 using FenroTro.AppLogic.Common;
 using System;
@@ -345,11 +344,11 @@ namespace FenroTro.AppContents.ViewModel
                 return;
             }
 
-            AddMCSubscribeCMDData((int)UICmdDefines.SET_FAVORITE_RAMEN,
+            AddMCSubscribeCMDData(ClassCmdID.SET_FAVORITE_RAMEN,
                 ProcessCmdSetFavoriteRamen, type);
-            AddMCSubscribeCMDData((int)UICmdDefines.DEL_MY_ALL_FAVORITE_RAMEN,
+            AddMCSubscribeCMDData(ClassCmdID.DEL_MY_ALL_FAVORITE_RAMEN,
                 ProcessCmdDelMyAllFavoriteRamen, type);
-            AddMCSubscribeCMDData((int)UICmdDefines.RESULT_SCAN_BARCODE,
+            AddMCSubscribeCMDData(ClassCmdID.RESULT_SCAN_BARCODE,
                 ProcessCmdResultSacnBarcode, type);
         }
 
@@ -686,7 +685,7 @@ namespace FenroTro.AppContents.ViewModel
                     return;
                 }
 
-                await UISys.Get.ShowPopupImageAsync(ramen.Ramen_no, null, use_url_ramen_image: true);
+                await UISys.Get.ShowPopupImageAsync(ramen.Ramen_no, null);
             }
 
             Is_busy = false;

@@ -11,7 +11,6 @@ using FenroTro.AppLogic.Data;
 using FenroTro.AppLogic.Systems;
 using Plugin.SimpleAudioPlayer;
 using FenroTro.AppContents.Model;
-using FenroTro.AppContents.View.Application;
 
 namespace FenroTro.AppContents.ViewModel
 {
@@ -142,9 +141,9 @@ namespace FenroTro.AppContents.ViewModel
             switch (type)
             {
             case MCSubscribeType.STATIC:
-                AddMCSubscribeCMDData((int)MsgCmd.NOTIFY_APP_STATE, ProcessCmdNotifyAppState, MCSubscribeType.STATIC);
-                AddMCSubscribeCMDData((int)MsgCmd.RECIEVE_REWARD_IN_REWARDED_AD, ProcessCmdRecieveRewardInRewardedAD, MCSubscribeType.STATIC);
-                AddMCSubscribeCMDData((int)MsgCmd.COMPLETE_COOKING_POPUP, ProcessCmdCompleteCookingPopup, MCSubscribeType.STATIC);
+                AddMCSubscribeCMDData(ClassCmdID.NOTIFY_APP_STATE, ProcessCmdNotifyAppState, MCSubscribeType.STATIC);
+                AddMCSubscribeCMDData(ClassCmdID.RECIEVE_REWARD_IN_REWARDED_AD, ProcessCmdRecieveRewardInRewardedAD, MCSubscribeType.STATIC);
+                AddMCSubscribeCMDData(ClassCmdID.SHOW_COMPLETE_COOKING_POPUP, ProcessCmdCompleteCookingPopup, MCSubscribeType.STATIC);
                 break;
             case MCSubscribeType.DYNAMIC:
                 break;
@@ -462,7 +461,7 @@ namespace FenroTro.AppContents.ViewModel
 
             Cooking_time_remaining = string.Format(_str_format_cooking_time_remaining, time_min, time_sec, 0);
 
-            if (RamenReleaseType.NOT_SOLD == release_type)
+            if (RamenReleaseType.BEFORE_RELEASE == release_type)
             {
                 Cooking_desc = ClientDB.GetText("TXT_ID_M_NOT_YET_SOLD_RAMEN");
             }

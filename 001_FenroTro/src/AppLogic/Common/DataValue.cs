@@ -1,3 +1,4 @@
+using FenroTro.AppData;
 using System;
 
 namespace FenroTro.AppLogic.Common
@@ -54,7 +55,7 @@ namespace FenroTro.AppLogic.Common
     {
         // 초기화되지 않은 데이터.
         // BaseDataValue.
-        public static readonly BaseDataValue EMPTY_BASE_DATA_VALUE = new BaseDataValue();
+        public static readonly BaseDataValue EMPTY_BASE_DATA_VALUE = new BaseDataValue(null);
 
         // 강참조 리스트.
         public static readonly System.Collections.Generic.List<BaseDataValue> EMPTY_LIST_BASE_DATA_VALUE = new System.Collections.Generic.List<BaseDataValue>();

@@ -15,6 +15,7 @@ namespace FenroTro.AppLogic.Common
         // 클라이언트 -> 서버 전송 메시지 에러코드.
         //*********************************************
         public const int SUCCESS                                = (int)0;
+        public const int NO_ERROR                               = (int)0;
         public const int CLIENT_HAVE_NO_ERROR                   = (int)0;
 
         //*********************************
@@ -41,5 +42,17 @@ namespace FenroTro.AppLogic.Common
         /// Server-range code (40000 base), e.g. 40401 for a comment that was already deleted.
         /// </summary>
         public const int ALREADY_DELETED_COMMENT                = (int)40401;   // 이미 삭제된 게임 코맨트.
+    }
+
+    /// <summary>
+    /// Error codes in a server reply (0 is success; failures are in the 40000 server range).
+    /// </summary>
+    public class ErrorServerCode
+    {
+        public const int NO_ERROR                               = (int)0;
+        public const int ERROR_FAIL_REQUIREMENT                 = (int)40001;
+        public const int ERROR_FAIL_RESPONSE                    = (int)40002;
+        public const int ERROR_FAIL_IN_SERVER                   = (int)40003;
+        public const int ERROR_INVALID_UPLOAD                   = (int)40004;
     }
 }

@@ -1,3 +1,4 @@
+using FenroTro.AppData;
 using FenroTro.AppContents.Model;
 using FenroTro.AppLogic.Data;
 using FenroTro.AppLogic.Systems;
@@ -16,7 +17,6 @@ using System.Xml.Linq;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using Xamarin.Forms.Markup;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 
@@ -120,7 +120,7 @@ namespace FenroTro.AppLogic.Common
 			// status is returned as it is. On other platforms a request is still made.
 			if (PermissionStatus.Granted != status)
 			{
-				if (PermissionStatus.Denied == status && DeviceInfo.Platform == DevicePlatform.iOS)
+				if (PermissionStatus.Denied == status && Xamarin.Essentials.DeviceInfo.Platform == DevicePlatform.iOS)
 				{
 					return status;
 				}

@@ -1,4 +1,3 @@
-using FenroTro.Proxy.Server.DAL;
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;

@@ -1,3 +1,4 @@
+using FenroTro.AppData;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -102,7 +103,7 @@ namespace FenroTro.AppLogic.Data
         {
             // Every schema entry becomes an empty table, reachable both by name and by number. A
             // duplicate name or number in the schema throws from Dictionary.Add.
-            Dictionary<string, UserTableSchemaData>.Enumerator iter = InfoSys.Get.User_table_schema_info.Dic_table_schema.GetEnumerator();
+            IEnumerator<KeyValuePair<string, UserTableSchemaData>> iter = InfoSys.Get.User_table_schema_info.Dic_table_schema.GetEnumerator();
             while(iter.MoveNext())
             {
                 UserTableSchemaData user_table_schema_data = iter.Current.Value;

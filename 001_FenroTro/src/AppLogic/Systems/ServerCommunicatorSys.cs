@@ -1,3 +1,4 @@
+using FenroTro.AppData;
 using FenroTro.AppLogic.Common;
 using FenroTro.AppLogic.Data;
 using FenroTro.AppLogic.Model;
@@ -266,7 +267,7 @@ namespace FenroTro.AppLogic.Systems {
 		private void ShowErrorSysMSGBoxOneBtn(int error_code, int sub_data_code = 0, string error_msg = "") {
 			StringBuilder sb = new StringBuilder();
 			// Rating errors get a localized lead line before the code details.
-			if (ServerApiNo.USER_SET_RAMEN_RATING == sub_data_code) {
+			if (ServerApiNo.SET_RAMEN_RATING == sub_data_code) {
 				sb.Append(ClientDB.GetText("TXT_ID_M_ERROR_SET_RATING"));
 			}
 
@@ -291,7 +292,7 @@ namespace FenroTro.AppLogic.Systems {
 		/// </summary>
 		private void ProcessResponseByServerApiNo(bool success, int server_api_no, int error_code, Dictionary<string, object> dic_req_property) {
 			switch (server_api_no) {
-			case ServerApiNo.AUTH_LOGIN:
+			case ServerApiNo.LOGIN:
 				if (success) {
 					// save my_user_no
 					uint my_user_no = 0;
@@ -306,10 +307,10 @@ namespace FenroTro.AppLogic.Systems {
 					}
 				}
 				break;
-			case ServerApiNo.USER_SET_RAMEN_RATING:
+			case ServerApiNo.SET_RAMEN_RATING:
 				ProcessResServerApiSetRamenRating(success, server_api_no, error_code);
 				break;
-			case ServerApiNo.USER_SET_MOST_SIMILAR_USER:
+			case ServerApiNo.SET_USER_MOST_SIMILAR_USER:
 				ProcessResServerApiSetUserMostSimilarUser(success, server_api_no, error_code);
 				break;
 			}
@@ -323,12 +324,12 @@ namespace FenroTro.AppLogic.Systems {
 		/// A successful rating marks both recommendation tables dirty so they are fetched again.
 		/// </summary>
 		private void ProcessResServerApiSetRamenRating(bool success, int server_api_no, int error_code) {
-			if (!success || ServerApiNo.USER_SET_RAMEN_RATING != server_api_no) { return; }
+			if (!success || ServerApiNo.SET_RAMEN_RATING != server_api_no) { return; }
 			UserData my_data = InfoSys.Get.GetMyUserData();
-			my_data.GetTable(TableNo.INFO_USER_RECOMMEND_RAMEN).SetIsDirty(true);
-			my_data.GetTable(TableNo.INFO_USER_RECOMMEND_USER).SetIsDirty(true);
+			my_data.GetTable(UserDataKey.ID_TB_RMD).SetIsDirty(true);
+			my_data.GetTable(UserDataKey.ID_TB_USER_SIMILARITY).SetIsDirty(true);
 
-			Record my_user_record = my_data.GetRecord(TableNo.TB_USER, InfoSys.Get.My_user_no.ToString());
+			Record my_user_record = my_data.GetRecord(UserDataKey.ID_TB_USER, InfoSys.Get.My_user_no.ToString());
 			if (my_user_record.IsNullorEmpty()) { return; }
 
 			// Check recommendation condition
@@ -350,11 +351,11 @@ namespace FenroTro.AppLogic.Systems {
 			// DelRequestParamTempCommonData after its response.
 			CommonInfo.Get.SetTempData("user_recommend_step", rmd_step);
 			CommonInfo.Get.SetTempData("user_game_rating_count", rating_cnt);
-			Request(ServerApiNo.USER_SET_MOST_SIMILAR_USER);
+			Request(ServerApiNo.SET_USER_MOST_SIMILAR_USER);
 		}
 
 		private void ProcessResServerApiSetUserMostSimilarUser(bool success, int server_api_no, int error_code) {
-			if (!success || ServerApiNo.USER_SET_MOST_SIMILAR_USER != server_api_no) { return; }
+			if (!success || ServerApiNo.SET_USER_MOST_SIMILAR_USER != server_api_no) { return; }
 			BaseDataValue most_similar_user = Util.GetMyUserMostSimilarUserNo();
 			// A missing or zero user number stops here with only a log line.
 			if (most_similar_user.IsNullorEmpty() || 0 >= most_similar_user.GetUint()) {

@@ -72,7 +72,7 @@ namespace FenroTro.AppLogic.Systems
 				// goes out only after navigation has finished.
 				await NavigateToAsync<TimerViewModel>(ramen_no);
 				//timer 화면을 보여주고, 서버에 완료 되었다는 것을 보냅니다.
-				Util.TMCSendByCMD(new AppContents.Model.ComeleteCookingRamenData(ramen_no), (int) UserCMD.USE_RAMEN);
+				Util.TMCSendByCMD(new AppContents.Model.ComeleteCookingRamenData(ramen_no), ClassCmdID.SHOW_COMPLETE_COOKING_POPUP);
 			}
 		}
 		
@@ -288,7 +288,7 @@ namespace FenroTro.AppLogic.Systems
 			return InternalNavigateToPopupAsync<TViewModel>(parameter, animate);
 		}
 
-		public Task ReomvePopupAync(BaseViewModel view_model, bool animate)
+		public Task ReomvePopupAync(BaseViewModel view_model, bool animate = true)
 		{
 			if(null == view_model)
 			{

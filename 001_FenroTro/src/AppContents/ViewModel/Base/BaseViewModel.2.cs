@@ -2,12 +2,9 @@ using System.Threading.Tasks;
 
 using Xamarin.Forms;
 using FFImageLoading.Forms;
-using FFImageLoading.Work;
 
 using FenroTro.AppLogic.Common;
 using FenroTro.AppLogic.Systems;
-using FenroTro.AppLogic.Msg;
-using FenroTro.AppLogic.Msg.HandlerWork;
 using FenroTro.Services;
 using static FenroTro.AppLogic.Common.Util;
 

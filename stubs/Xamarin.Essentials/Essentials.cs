@@ -1,0 +1,92 @@
+// Stand-in for the device side of Xamarin.Essentials (Vibration, Permissions, DeviceInfo, Share):
+// the device keeps what it is asked for, so the host can print it.
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace Xamarin.Essentials
+{
+    public class FeatureNotSupportedException : NotSupportedException
+    {
+    }
+
+    public enum PermissionStatus { Unknown, Denied, Disabled, Granted, Restricted }
+
+    public static class Permissions
+    {
+        // What the user answers when asked; Unknown until the user answers.
+        public static readonly Dictionary<Type, PermissionStatus> Answers = new Dictionary<Type, PermissionStatus>();
+        public static readonly Dictionary<Type, PermissionStatus> States = new Dictionary<Type, PermissionStatus>();
+
+        public abstract class BasePermission
+        {
+            public virtual Task<PermissionStatus> CheckStatusAsync()
+                => Task.FromResult(States.TryGetValue(GetType(), out var status) ? status : PermissionStatus.Unknown);
+
+            public virtual Task<PermissionStatus> RequestAsync()
+            {
+                var status = Answers.TryGetValue(GetType(), out var answer) ? answer : PermissionStatus.Granted;
+                States[GetType()] = status;
+                return Task.FromResult(status);
+            }
+
+            public virtual bool ShouldShowRationale()
+                => States.TryGetValue(GetType(), out var status) && status == PermissionStatus.Denied;
+        }
+
+        public class Camera : BasePermission
+        {
+        }
+    }
+
+    public static class Vibration
+    {
+        public static bool Is_vibrating { get; private set; }
+        public static TimeSpan Duration { get; private set; }
+
+        public static void Vibrate(TimeSpan duration)
+        {
+            Is_vibrating = true;
+            Duration = duration;
+        }
+
+        public static void Cancel() => Is_vibrating = false;
+    }
+
+    public readonly struct DevicePlatform : IEquatable<DevicePlatform>
+    {
+        readonly string _name;
+        DevicePlatform(string name) => _name = name;
+        public static DevicePlatform Android { get; } = new DevicePlatform("Android");
+        public static DevicePlatform iOS { get; } = new DevicePlatform("iOS");
+        public bool Equals(DevicePlatform other) => _name == other._name;
+        public override bool Equals(object obj) => obj is DevicePlatform other && Equals(other);
+        public override int GetHashCode() => _name?.GetHashCode() ?? 0;
+        public override string ToString() => _name;
+        public static bool operator ==(DevicePlatform left, DevicePlatform right) => left.Equals(right);
+        public static bool operator !=(DevicePlatform left, DevicePlatform right) => !left.Equals(right);
+    }
+
+    public static class DeviceInfo
+    {
+        public static DevicePlatform Platform { get; set; } = DevicePlatform.Android;
+    }
+
+    public class ShareTextRequest
+    {
+        public string Title { get; set; }
+        public string Text { get; set; }
+        public string Uri { get; set; }
+    }
+
+    public static class Share
+    {
+        public static readonly List<ShareTextRequest> Requests = new List<ShareTextRequest>();
+
+        public static Task RequestAsync(ShareTextRequest request)
+        {
+            Requests.Add(request);
+            return Task.CompletedTask;
+        }
+    }
+}
