@@ -6,6 +6,9 @@ using Android.App;
 using Android.Content;
 using Android.OS;
 using AndroidX.Core.App;
+using Xamarin.Forms;
+
+[assembly: Dependency(typeof(FenroTro.Droid.AndroidNotificationManager))]
 
 namespace FenroTro.Droid
 {

@@ -1,6 +1,7 @@
 // Stand-in for Plugin.SimpleAudioPlayer: an audio device that keeps load/play/stop/loop/volume
 // state instead of making sound.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace Plugin.SimpleAudioPlayer
@@ -22,7 +23,13 @@ namespace Plugin.SimpleAudioPlayer
 
     public class SimpleAudioPlayer : ISimpleAudioPlayer
     {
+        /// <summary>Every player made, so the device can tell what is sounding.</summary>
+        public static readonly List<SimpleAudioPlayer> Players = new List<SimpleAudioPlayer>();
+
         byte[] _data;
+
+        public SimpleAudioPlayer() { lock (Players) Players.Add(this); }
+
         public double Volume { get; set; } = 0.5;
         public bool Loop { get; set; }
         public bool CanSeek => _data != null;

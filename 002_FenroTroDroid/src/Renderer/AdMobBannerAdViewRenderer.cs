@@ -6,6 +6,8 @@ using FenroTro.AppLogic.Common;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(AdMobBannerAdControl), typeof(FenroTro.Droid.Renderer.AdMobBannerAdViewRenderer))]
+
 namespace FenroTro.Droid.Renderer
 {
     public class AdMobBannerAdViewRenderer :  ViewRenderer<AdMobBannerAdControl, AdView>

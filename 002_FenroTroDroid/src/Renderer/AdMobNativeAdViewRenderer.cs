@@ -10,6 +10,8 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(AdMobNativeAdControl), typeof(FenroTro.Droid.Renderer.AdMobNativeAdViewRenderer))]
+
 namespace FenroTro.Droid.Renderer
 {
     public partial class AdMobNativeAdViewRenderer : ViewRenderer<AdMobNativeAdControl, UnifiedNativeAdView>

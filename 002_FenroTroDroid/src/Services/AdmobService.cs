@@ -5,6 +5,9 @@ using FenroTro.AppLogic.Common;
 using FenroTro.Services;
 using System;
 using System.Threading.Tasks;
+using Xamarin.Forms;
+
+[assembly: Dependency(typeof(FenroTro.Droid.Services.AdmobService))]
 
 namespace FenroTro.Droid.Services
 {

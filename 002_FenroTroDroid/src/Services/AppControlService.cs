@@ -2,6 +2,8 @@ using FenroTro.Droid.Handler;
 using FenroTro.Services;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(FenroTro.Droid.Services.AppControlService))]
+
 namespace FenroTro.Droid.Services
 {
     /// <summary>

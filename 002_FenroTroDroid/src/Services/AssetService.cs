@@ -1,4 +1,7 @@
 using FenroTro.Services;
+using Xamarin.Forms;
+
+[assembly: Dependency(typeof(FenroTro.Droid.Services.AssetService))]
 
 namespace FenroTro.Droid.Services
 {

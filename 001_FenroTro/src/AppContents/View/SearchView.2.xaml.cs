@@ -81,7 +81,7 @@ namespace FenroTro.AppContents.View
             var titleLabel = new Label
             {
                 Style = (Style)Res("StyleBoldLabelCommon"),
-                FontSize = (double)Res("LargerSize"),
+                FontSize = (OnPlatform<double>)Res("LargerSize"),
                 Text = Translate("TXT_ID_SEARCH"),
                 TextColor = (Color)Res("WhiteColorText"),
                 HorizontalOptions = LayoutOptions.StartAndExpand,

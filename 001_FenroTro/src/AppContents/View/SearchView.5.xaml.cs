@@ -89,7 +89,7 @@ namespace FenroTro.AppContents.View
             var icon = new CachedImage
             {
                 Style = (Style)FindResource("StyleImageRamenIcon"),
-                ErrorPlaceholder = (ImageSource)((IMarkupExtension)new DefaultRamenIconExt()).ProvideValue(null)
+                ErrorPlaceholder = (ImageSource)new ImageSourceConverter().ConvertFromInvariantString((string)((IMarkupExtension)new DefaultRamenIconExt()).ProvideValue(null))
             };
             Grid.SetRow(icon, 0);
             Grid.SetColumn(icon, 0);
@@ -112,7 +112,7 @@ namespace FenroTro.AppContents.View
             var newMark = new Label
             {
                 Style = (Style)FindResource("StyleBoldLabelCommon"),
-                FontSize = (double)FindResource("MediumSize"),
+                FontSize = (OnPlatform<double>)FindResource("MediumSize"),
                 TextColor = (Color)FindResource("PrimaryColor300"),
                 Text = (string)Translate("TXT_ID_NEW_MARK"),
                 HorizontalOptions = LayoutOptions.Start,
@@ -135,7 +135,7 @@ namespace FenroTro.AppContents.View
             var nameLabel = new Label
             {
                 Style = (Style)FindResource("StyleBoldLabelCommon"),
-                FontSize = (double)FindResource("LargerSize"),
+                FontSize = (OnPlatform<double>)FindResource("LargerSize"),
                 HorizontalOptions = LayoutOptions.Start,
                 VerticalOptions = LayoutOptions.Center,
                 LineBreakMode = LineBreakMode.TailTruncation
@@ -151,7 +151,7 @@ namespace FenroTro.AppContents.View
             var companyLabel = new Label
             {
                 Style = (Style)FindResource("StyleLabelCommon"),
-                FontSize = (double)FindResource("LargeSize"),
+                FontSize = (OnPlatform<double>)FindResource("LargeSize"),
                 TextColor = (Color)FindResource("BlackColorText2"),
                 HorizontalOptions = LayoutOptions.Start,
                 VerticalOptions = LayoutOptions.Center,
