@@ -57,7 +57,7 @@ static class Program
         {
             line = line.Trim();
             if (line.Length == 0 || line.StartsWith("#")) continue;
-            Console.WriteLine("> " + line);
+            Console.WriteLine("$ " + line);
             string answer = phone.Input(line);
             if (answer != null) Console.WriteLine(answer);
             Console.WriteLine(phone.Show());
@@ -262,8 +262,9 @@ class Phone
             target = target.Substring(0, at);
         }
         var items = Items();
-        var item = items.FirstOrDefault(candidate => Name(candidate) == target
-            && (row_text == null || items.Any(other => other.Row != null && other.Row == candidate.Row && other.Text.Contains(row_text))));
+        bool InRow(Item candidate, Func<string, bool> shows) => items.Any(other => other.Row != null && other.Row == candidate.Row && shows(other.Text));
+        var item = items.FirstOrDefault(candidate => Name(candidate) == target && (row_text == null || InRow(candidate, text => text == row_text)))
+            ?? items.FirstOrDefault(candidate => Name(candidate) == target && row_text != null && InRow(candidate, text => text.Contains(row_text)));
         if (item == null) return $"(nothing to tap: {target})";
         switch (item.Element)
         {

@@ -58,7 +58,7 @@ namespace FFImageLoading.Forms
                     return file.File;
                 case StreamImageSource stream:
                     using (var data = stream.Stream(CancellationToken.None).GetAwaiter().GetResult())
-                        return data == null ? null : "stream";
+                        return data == null ? null : "(stream)";
                 default:
                     return null;
             }

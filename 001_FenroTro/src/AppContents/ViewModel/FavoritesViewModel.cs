@@ -108,8 +108,9 @@ namespace FenroTro.AppContents.ViewModel {
     }
 
     protected override void SubscribeMC(MCSubscribeType type) {
+      // STATIC, so favourites changed on other pages while this tab is hidden still reach the list.
       switch(type) {
-      case MCSubscribeType.DYNAMIC: {
+      case MCSubscribeType.STATIC: {
           AddMCSubscribeCMDData(1001, new Action<object>(ProcessCmdSetFavoriteRamen), type);
           AddMCSubscribeCMDData(1002, new Action<object>(ProcessCmdDelMyAllFavoriteRamen), type);
           break;

@@ -187,14 +187,15 @@ namespace FenroTro.AppContents.ViewModel
 		#region MC
 
 		/// <summary>
-		/// Only DYNAMIC is handled. 1001 sets one favourite and 1002 clears a set of favourites;
+		/// Only STATIC is handled, so rows stay in step with favourites changed on other pages
+		/// while this tab is hidden. 1001 sets one favourite and 1002 clears a set of favourites;
 		/// any other type subscribes nothing.
 		/// </summary>
 		protected override void SubscribeMC(MCSubscribeType type)
 		{
 			switch (type)
 			{
-				case MCSubscribeType.DYNAMIC:
+				case MCSubscribeType.STATIC:
 					AddMCSubscribeCMDData(1001, ProcessCmdSetFavoriteRamen, type);
 					AddMCSubscribeCMDData(1002, ProcessCmdDelMyAllFavoriteRamen, type);
 					return;

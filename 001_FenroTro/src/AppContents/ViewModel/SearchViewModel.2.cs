@@ -335,19 +335,20 @@ namespace FenroTro.AppContents.ViewModel
 
         #region Messaging Center
         /// <summary>
-        /// Only DYNAMIC subscriptions are registered here; other types are ignored.
+        /// Favourite changes are STATIC, so result rows stay in step while this tab is hidden; the
+        /// scan result is DYNAMIC.
         /// </summary>
         protected override void SubscribeMC(MCSubscribeType type)
         {
-            if (type != MCSubscribeType.DYNAMIC)
+            if (type == MCSubscribeType.STATIC)
             {
+                AddMCSubscribeCMDData(ClassCmdID.SET_FAVORITE_RAMEN,
+                    ProcessCmdSetFavoriteRamen, type);
+                AddMCSubscribeCMDData(ClassCmdID.DEL_MY_ALL_FAVORITE_RAMEN,
+                    ProcessCmdDelMyAllFavoriteRamen, type);
                 return;
             }
 
-            AddMCSubscribeCMDData(ClassCmdID.SET_FAVORITE_RAMEN,
-                ProcessCmdSetFavoriteRamen, type);
-            AddMCSubscribeCMDData(ClassCmdID.DEL_MY_ALL_FAVORITE_RAMEN,
-                ProcessCmdDelMyAllFavoriteRamen, type);
             AddMCSubscribeCMDData(ClassCmdID.RESULT_SCAN_BARCODE,
                 ProcessCmdResultSacnBarcode, type);
         }

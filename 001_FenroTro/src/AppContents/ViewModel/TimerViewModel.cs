@@ -80,7 +80,7 @@ namespace FenroTro.AppContents.ViewModel
             InitRamenTimerViewUI();
             // The timer is only configured here; it does not tick until SetTimerViewUI(START)
             // calls Start.
-            _cooking_timer.SetTimer(_cooking_time_interval_sapn, CallBackCookingTimer);
+            _cooking_timer.SetTimer(_cooking_time_interval_sapn, CallBackCookingTimer, true);
             Ad_mob_unit_id = AppLogic.Common.Util.GetBannerIdInAD();
         }
 
