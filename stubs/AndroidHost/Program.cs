@@ -3,7 +3,7 @@
 // line and takes these inputs:
 //   tap TEXT [@ ROW]    tap a button, text or list row by its text, within the row showing ROW;
 //                       TEXT "image" is a row's picture
-//   type TEXT           type into the search bar (replacing its text)
+//   type TEXT           type into the search bar (replacing its text); "TEXT" keeps spaces
 //   search              press the keyboard's search key
 //   tab TITLE           switch tab
 //   back                hardware back
@@ -58,7 +58,9 @@ static class Program
             line = line.Trim();
             if (line.Length == 0 || line.StartsWith("#")) continue;
             Console.WriteLine("$ " + line);
-            string answer = phone.Input(line);
+            string answer;
+            try { answer = phone.Input(line); }
+            catch (Exception ex) { answer = $"(could not do that: {ex.Message})"; }
             if (answer != null) Console.WriteLine(answer);
             Console.WriteLine(phone.Show());
         }
@@ -75,6 +77,7 @@ class Phone
 
     readonly Looper _looper;
     readonly ConditionalWeakTable<ListView, HashSet<object>> _appeared = new ConditionalWeakTable<ListView, HashSet<object>>();
+    readonly HashSet<VisualElement> _keyboard_owners = new HashSet<VisualElement>();
     int _toasts_seen, _shares_seen, _ads_seen;
 
     public Phone(Looper looper) => _looper = looper;
@@ -118,6 +121,7 @@ class Phone
     public string Input(string line)
     {
         string verb = line.Split(' ')[0], rest = line.Substring(verb.Length).Trim();
+        if (rest.Length > 1 && rest[0] == '"' && rest[rest.Length - 1] == '"') rest = rest.Substring(1, rest.Length - 2);
         switch (verb)
         {
             case "back": ActivityStack.BackPressed(); return null;
@@ -292,9 +296,15 @@ class Phone
     {
         var search_bar = Items().Select(item => item.Element).OfType<SearchBar>().FirstOrDefault();
         if (search_bar == null) return "(nothing to type into)";
+        if (_keyboard_owners.Add(search_bar))
+            search_bar.FocusChangeRequested += (sender, e) => { SetFocused(search_bar, e.Focus); e.Result = true; };
+        SetFocused(search_bar, true);
         search_bar.Text = text;
         return null;
     }
+
+    static void SetFocused(VisualElement element, bool focused)
+        => ((IVisualElementController)element).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, focused);
 
     string Search()
     {

@@ -844,7 +844,8 @@ namespace FenroTro.AppContents.ViewModel
         /// </summary>
         private bool TryCheckAndRequestGetSearchRamen(string search_word)
         {
-            if (search_word.IsNullorEmpty())
+            // A blank word goes on to the validation below, which shows its message.
+            if (search_word == null)
             {
                 return false;
             }
