@@ -78,7 +78,7 @@ class Phone
     readonly Looper _looper;
     readonly ConditionalWeakTable<ListView, HashSet<object>> _appeared = new ConditionalWeakTable<ListView, HashSet<object>>();
     readonly HashSet<VisualElement> _keyboard_owners = new HashSet<VisualElement>();
-    int _toasts_seen, _shares_seen, _ads_seen;
+    int _toasts_seen, _shares_seen, _ads_seen, _vibrations_seen;
 
     public Phone(Looper looper) => _looper = looper;
 
@@ -236,6 +236,8 @@ class Phone
         _shares_seen = Share.Requests.Count;
         foreach (var ad in AdNetwork.Shown.Skip(_ads_seen)) screen.AppendLine($"ad shown: {ad}");
         _ads_seen = AdNetwork.Shown.Count;
+        foreach (var vibration in Vibration.Requests.Skip(_vibrations_seen)) screen.AppendLine($"vibrate: {vibration.TotalSeconds} s");
+        _vibrations_seen = Vibration.Requests.Count;
         if (Vibration.Is_vibrating) screen.AppendLine("vibrating");
         lock (SimpleAudioPlayer.Players)
             if (SimpleAudioPlayer.Players.Any(player => player.IsPlaying)) screen.AppendLine("sound playing");

@@ -41,16 +41,19 @@ namespace Xamarin.Essentials
 
     public static class Vibration
     {
-        public static bool Is_vibrating { get; private set; }
-        public static TimeSpan Duration { get; private set; }
+        static DateTime _until;
+
+        /// <summary>Every vibration asked for, oldest first.</summary>
+        public static readonly List<TimeSpan> Requests = new List<TimeSpan>();
+        public static bool Is_vibrating => DateTime.UtcNow < _until;
 
         public static void Vibrate(TimeSpan duration)
         {
-            Is_vibrating = true;
-            Duration = duration;
+            Requests.Add(duration);
+            _until = DateTime.UtcNow + duration;
         }
 
-        public static void Cancel() => Is_vibrating = false;
+        public static void Cancel() => _until = DateTime.MinValue;
     }
 
     public readonly struct DevicePlatform : IEquatable<DevicePlatform>

@@ -6,7 +6,7 @@ using FenroTro.AppLogic.Common;
 using Xamarin.Forms;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: CollectionBehavior(MaxParallelThreads = 4)]
 
 namespace FenroTro.Tests
 {
