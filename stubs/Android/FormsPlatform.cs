@@ -78,13 +78,6 @@ namespace Xamarin.Forms.Platform.Android
         public TView Element { get; private set; }
         public TNativeView Control { get; private set; }
 
-        public void SetElement(TView element)
-        {
-            var old_element = Element;
-            Element = element;
-            OnElementChanged(new ElementChangedEventArgs<TView>(old_element, element));
-        }
-
         protected virtual void OnElementChanged(ElementChangedEventArgs<TView> e)
         {
         }

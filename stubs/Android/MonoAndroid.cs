@@ -111,23 +111,6 @@ namespace Android.OS
             }
         }
 
-        internal void Remove(Action action)
-        {
-            lock (_lock)
-            {
-                _queue.RemoveAll(item => item.action == action);
-            }
-        }
-
-        public void Quit()
-        {
-            lock (_lock)
-            {
-                _quit = true;
-                Monitor.PulseAll(_lock);
-            }
-        }
-
         /// <summary>Waits until no message is due and none is running.</summary>
         public void WaitIdle()
         {
@@ -217,7 +200,6 @@ namespace Android.OS
             _looper.Enqueue(action, TimeSpan.FromMilliseconds(delay_millis));
             return true;
         }
-        public void RemoveCallbacks(Action action) => _looper.Remove(action);
     }
 }
 
@@ -244,9 +226,8 @@ namespace Android.Content.Res
 {
     public class DisplayMetrics
     {
-        public int HeightPixels { get; set; } = 1920;
-        public int WidthPixels { get; set; } = 1080;
-        public float Density { get; set; } = 3f;
+        public int HeightPixels { get; } = 1920;
+        public float Density { get; } = 3f;
     }
 
     public class Resources
@@ -258,7 +239,7 @@ namespace Android.Content.Res
 namespace Android.Content.PM
 {
     [Flags]
-    public enum ConfigChanges { Orientation = 0x80, ScreenSize = 0x400, UiMode = 0x200, ScreenLayout = 0x100, SmallestScreenSize = 0x800 }
+    public enum ConfigChanges { Orientation = 0x80, ScreenSize = 0x400 }
 }
 
 namespace Android.Content
@@ -329,16 +310,13 @@ namespace Android.Views
 
     public class View
     {
-        readonly List<View> _children = new List<View>();
         public View(Context context) => Context = context;
         public Context Context { get; }
         public Android.Content.Res.Resources Resources => Context.Resources;
         public int Id { get; set; }
-        public IReadOnlyList<View> Children => _children;
-        public void AddView(View child) => _children.Add(child);
 
-        public T FindViewById<T>(int id) where T : View
-            => Id == id ? this as T : _children.Select(child => child.FindViewById<T>(id)).FirstOrDefault(found => found != null);
+        /// <summary>This view if it has the id; views here hold no children.</summary>
+        public T FindViewById<T>(int id) where T : View => Id == id ? this as T : null;
     }
 
     public class ViewGroup : View
@@ -407,22 +385,6 @@ namespace Android.Widget
         public Button(Context context) : base(context)
         {
         }
-    }
-
-    public class ImageView : Android.Views.View
-    {
-        public ImageView(Context context) : base(context)
-        {
-        }
-        public Android.Graphics.Drawables.Drawable Drawable { get; private set; }
-        public void SetImageDrawable(Android.Graphics.Drawables.Drawable drawable) => Drawable = drawable;
-    }
-}
-
-namespace Android.Graphics.Drawables
-{
-    public class Drawable
-    {
     }
 }
 

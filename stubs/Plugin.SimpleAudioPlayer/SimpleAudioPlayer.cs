@@ -12,7 +12,6 @@ namespace Plugin.SimpleAudioPlayer
         bool Loop { get; set; }
         bool CanSeek { get; }
         bool IsPlaying { get; }
-        string Source { get; }
         bool Load(Stream audio_stream);
         bool Load(string file_name);
         void Play();

@@ -72,13 +72,12 @@ namespace Xamarin.Essentials
 
     public static class DeviceInfo
     {
-        public static DevicePlatform Platform { get; set; } = DevicePlatform.Android;
+        public static DevicePlatform Platform { get; } = DevicePlatform.Android;
     }
 
     public class ShareTextRequest
     {
         public string Title { get; set; }
-        public string Text { get; set; }
         public string Uri { get; set; }
     }
 

@@ -6,7 +6,7 @@ using FenroTro.AppLogic.Common;
 using Xamarin.Forms;
 using Xunit;
 
-[assembly: CollectionBehavior(MaxParallelThreads = 4)]
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace FenroTro.Tests
 {
