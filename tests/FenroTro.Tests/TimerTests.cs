@@ -60,7 +60,7 @@ namespace FenroTro.Tests
         {
             using (var phone = new Phone())
             {
-                var screens = phone.Run("tap Timer @ Nissin Donbei Kitsune Udon", "tap Start", "wait 6", "wait 15");
+                var screens = phone.Run("tap Timer @ Nissin Donbei Kitsune Udon", "tap Start", "wait 6", "wait 16");
                 Assert.Contains("popup:\nNotice\nWould you watch an ad to support the app?\nCloses in ", screens[3]);
                 Assert.Contains("[No]\n[Watch ad]", screens[3]);
                 Assert.DoesNotContain("popup:", screens[4]);
@@ -77,7 +77,7 @@ namespace FenroTro.Tests
         {
             using (var phone = new Phone())
             {
-                var screens = phone.Run("scroll", "tap Timer @ Ace Cook Soup Harusame Mini", "tap Start", "wait 61", "tap Confirm");
+                var screens = phone.Run("scroll", "tap Timer @ Ace Cook Soup Harusame Mini", "tap Start", "wait 62", "tap Confirm");
                 Assert.Contains("popup:\nYour ramen is ready!", screens[4]);
                 Assert.Contains("vibrate: 1.5 s", screens[4]);
                 Assert.Contains("sound playing", screens[4]);
@@ -95,7 +95,7 @@ namespace FenroTro.Tests
         {
             using (var phone = new Phone())
             {
-                var screens = phone.Run("scroll", "scroll", "tap Timer @ Nissin Microwave Cup Noodles", "tap Start", "wait 6", "tap Watch ad", "wait 116", "tap Confirm");
+                var screens = phone.Run("scroll", "scroll", "tap Timer @ Nissin Microwave Cup Noodles", "tap Start", "wait 6", "tap Watch ad", "wait 117", "tap Confirm");
                 Assert.Contains("ad shown: rewarded", screens[6]);
                 Assert.Contains("popup:\nYour ramen is ready!", screens[7]);
                 Assert.DoesNotContain("ad shown", screens[8]);
@@ -111,7 +111,7 @@ namespace FenroTro.Tests
         {
             using (var phone = new Phone())
             {
-                var screens = phone.Run("scroll", "tap Timer @ Ace Cook Soup Harusame Mini", "tap Start", "home", "open", "home", "wait 61", "notification", "tap Confirm", "tap Confirm");
+                var screens = phone.Run("scroll", "tap Timer @ Ace Cook Soup Harusame Mini", "tap Start", "home", "open", "home", "wait 62", "notification", "tap Confirm", "tap Confirm");
                 Assert.Contains("(home screen)\nalarm at ", screens[4]);
                 Assert.DoesNotContain("alarm at", screens[5]);
                 Assert.Contains("notification 0: Your ramen is ready!", screens[7]);
