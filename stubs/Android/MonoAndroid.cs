@@ -87,7 +87,6 @@ namespace Android.OS
         readonly List<(DateTime due, long seq, Action action)> _queue = new List<(DateTime, long, Action)>();
         long _seq;
         bool _running_message;
-        bool _quit;
 
         public static Looper MainLooper { get; private set; }
         public Thread Thread { get; private set; }
@@ -116,7 +115,7 @@ namespace Android.OS
         {
             lock (_lock)
             {
-                while (!_quit && (_running_message || _queue.Any(item => item.due <= DateTime.UtcNow)))
+                while (_running_message || _queue.Any(item => item.due <= DateTime.UtcNow))
                 {
                     Monitor.Wait(_lock, 10);
                 }
@@ -133,10 +132,6 @@ namespace Android.OS
                 {
                     while (true)
                     {
-                        if (_quit)
-                        {
-                            return;
-                        }
                         var now = DateTime.UtcNow;
                         var next = _queue.OrderBy(item => item.due).ThenBy(item => item.seq).FirstOrDefault();
                         if (next.action != null && next.due <= now)

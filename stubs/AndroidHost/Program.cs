@@ -113,7 +113,7 @@ class Phone
     {
         Settle();
         if (ActivityStack.Is_closed) return "(app closed)";
-        OnMain(() => { foreach (var list in Items().Select(item => item.List).OfType<ListView>().Distinct()) Appear(list, Rows_on_screen); return 0; });
+        OnMain(() => { foreach (var list in ListsShown()) Appear(list, Rows_on_screen); return 0; });
         Settle();
         return OnMain(Screen);
     }
@@ -141,7 +141,7 @@ class Phone
                 case "type": return Type(rest);
                 case "search": return Search();
                 case "tab": return SwitchTab(rest);
-                case "scroll": foreach (var list in Items().Select(item => item.List).OfType<ListView>().Distinct()) Appear(list, int.MaxValue); return null;
+                case "scroll": foreach (var list in ListsShown()) Appear(list, int.MaxValue); return null;
                 case "notification": return TapNotification(rest);
                 case "barcode": return ShowBarcode(rest);
                 default: return $"(unknown input: {line})";
@@ -174,6 +174,10 @@ class Phone
         Walk(page, items, null, null);
         return items;
     }
+
+    T FirstShown<T>() where T : Element => Items().Select(item => item.Element).OfType<T>().FirstOrDefault();
+
+    IEnumerable<ListView> ListsShown() => Items().Select(item => item.List).OfType<ListView>().Distinct();
 
     void Walk(Element element, List<Item> items, ListView list, Cell row)
     {
@@ -229,21 +233,27 @@ class Phone
             }
             if (last_row != null) screen.AppendLine();
         }
-        lock (Android.Widget.Toast.Shown)
-            foreach (var toast in Android.Widget.Toast.Shown.Skip(_toasts_seen)) screen.AppendLine($"toast: {toast.Text}");
-        _toasts_seen = Android.Widget.Toast.Shown.Count;
-        foreach (var share in Share.Requests.Skip(_shares_seen)) screen.AppendLine($"share: {share.Title} {share.Uri}");
-        _shares_seen = Share.Requests.Count;
-        foreach (var ad in AdNetwork.Shown.Skip(_ads_seen)) screen.AppendLine($"ad shown: {ad}");
-        _ads_seen = AdNetwork.Shown.Count;
-        foreach (var vibration in Vibration.Requests.Skip(_vibrations_seen)) screen.AppendLine($"vibrate: {vibration.TotalSeconds} s");
-        _vibrations_seen = Vibration.Requests.Count;
+        foreach (var toast in Since(Android.Widget.Toast.Shown, ref _toasts_seen)) screen.AppendLine($"toast: {toast.Text}");
+        foreach (var share in Since(Share.Requests, ref _shares_seen)) screen.AppendLine($"share: {share.Title} {share.Uri}");
+        foreach (var ad in Since(AdNetwork.Shown, ref _ads_seen)) screen.AppendLine($"ad shown: {ad}");
+        foreach (var vibration in Since(Vibration.Requests, ref _vibrations_seen)) screen.AppendLine($"vibrate: {vibration.TotalSeconds} s");
         if (Vibration.Is_vibrating) screen.AppendLine("vibrating");
         lock (SimpleAudioPlayer.Players)
             if (SimpleAudioPlayer.Players.Any(player => player.IsPlaying)) screen.AppendLine("sound playing");
         foreach (var posted in NotificationManager.Instance.Posted) screen.AppendLine($"notification {posted.Key}: {posted.Value.Title} {posted.Value.Text}".TrimEnd());
         foreach (var alarm in AlarmManager.Instance.Alarms) screen.AppendLine($"alarm at {DateTimeOffset.FromUnixTimeMilliseconds(alarm.trigger_at_millis).ToLocalTime():HH:mm:ss}");
         return screen.ToString().TrimEnd();
+    }
+
+    /// <summary>What was added to a record since it was last printed.</summary>
+    static List<T> Since<T>(List<T> record, ref int seen)
+    {
+        lock (record)
+        {
+            var added = record.Skip(seen).ToList();
+            seen = record.Count;
+            return added;
+        }
     }
 
     /// <summary>Rows come into view from the top: the first <paramref name="count"/> rows, or all when scrolled to the end.</summary>
@@ -296,7 +306,7 @@ class Phone
 
     string Type(string text)
     {
-        var search_bar = Items().Select(item => item.Element).OfType<SearchBar>().FirstOrDefault();
+        var search_bar = FirstShown<SearchBar>();
         if (search_bar == null) return "(nothing to type into)";
         if (_keyboard_owners.Add(search_bar))
             search_bar.FocusChangeRequested += (sender, e) => { SetFocused(search_bar, e.Focus); e.Result = true; };
@@ -310,7 +320,7 @@ class Phone
 
     string Search()
     {
-        var search_bar = Items().Select(item => item.Element).OfType<SearchBar>().FirstOrDefault();
+        var search_bar = FirstShown<SearchBar>();
         if (search_bar == null) return "(no search bar)";
         search_bar.OnSearchButtonPressed();
         return null;
@@ -335,7 +345,7 @@ class Phone
 
     string ShowBarcode(string digits)
     {
-        var scanner = Items().Select(item => item.Element).OfType<ZXingScannerView>().FirstOrDefault();
+        var scanner = FirstShown<ZXingScannerView>();
         if (scanner == null) return "(no camera on screen)";
         var writer = new ZXing.BarcodeWriterPixelData
         {

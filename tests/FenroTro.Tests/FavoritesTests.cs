@@ -28,7 +28,7 @@ namespace FenroTro.Tests
         {
             using (var phone = new Phone())
             {
-                var names = Phone.Rows(phone.Run("scroll", "scroll", "scroll")[3]).Select(row => row.Split(" | ").First(part => part != "NEW")).ToList();
+                var names = Phone.Names(phone.Run("scroll", "scroll", "scroll")[3]);
                 var inputs = new[] { "scroll", "scroll", "scroll" }.ToList();
                 inputs.AddRange(names.Take(30).Select(name => "tap ☆ Favorite @ " + name));
                 inputs.AddRange(new[] { "tap ☆ Favorite @ " + names[30], "tap Confirm", "tap ★ Favorite @ " + names[0], "tap ☆ Favorite @ " + names[30] });

@@ -33,7 +33,6 @@ namespace FenroTro.Tests
                 start.ArgumentList.Add(arg);
             using (var host = Process.Start(start))
             {
-                host.ErrorDataReceived += (sender, e) => { };
                 host.BeginErrorReadLine();
                 var input = new StreamWriter(host.StandardInput.BaseStream, new UTF8Encoding(false));
                 foreach (var line in inputs) input.WriteLine(line);
@@ -58,5 +57,8 @@ namespace FenroTro.Tests
         /// <summary>The list rows of a screen, without their pictures.</summary>
         public static List<string> Rows(string screen)
             => screen.Split('\n').Where(line => line.StartsWith("> ")).Select(line => string.Join(" | ", line.Substring(2).Split(" | ").Where(part => !part.StartsWith("image: ")))).ToList();
+
+        /// <summary>The ramen names of a screen's list rows.</summary>
+        public static string[] Names(string screen) => Rows(screen).Select(row => row.Split(" | ").First(part => part != "NEW")).ToArray();
     }
 }

@@ -5,8 +5,6 @@ namespace FenroTro.Tests
 {
     public class SearchTests
     {
-        static string[] Names(string screen) => Phone.Rows(screen).Select(row => row.Split(" | ").First(part => part != "NEW")).ToArray();
-
         [Fact]
         public void Text_search_suggests_names_lists_matches_ten_a_page_and_tells_when_nothing_or_no_word_is_given()
         {
@@ -24,7 +22,7 @@ namespace FenroTro.Tests
                 Assert.Equal(12, Phone.Rows(screens[7]).Count);
                 Assert.Contains("Nothing matches your search.", screens[9]);
                 Assert.Contains("popup:\nNotice\n入力されておりません。", screens[11]);
-                Assert.Equal(new[] { "Nissin Donbei Kitsune Udon", "Maruchan Red Kitsune Udon" }, Names(screens[14]));
+                Assert.Equal(new[] { "Nissin Donbei Kitsune Udon", "Maruchan Red Kitsune Udon" }, Phone.Names(screens[14]));
                 Assert.Contains("Maruchan Red Kitsune Udon | Toyo Suisan | [★ Favorite] | [Timer]", Phone.Rows(screens[15]));
                 Assert.Contains("popup:\nNissin Donbei Kitsune Udon", screens[16]);
                 Assert.Contains("Maruchan Red Kitsune Udon | Toyo Suisan | [★ Favorite] | [Timer]", Phone.Rows(screens[18]));
@@ -38,7 +36,7 @@ namespace FenroTro.Tests
             {
                 var first = phone.Run("tab Search", "type udon", "search", "type ufo", "search", "type bag", "search",
                     "type cup", "search", "type soba", "search", "type \"\"", "tap Nissin RAOH");
-                Assert.Equal(new[] { "Nissin RAOH Shoyu" }, Names(first[13]));
+                Assert.Equal(new[] { "Nissin RAOH Shoyu" }, Phone.Names(first[13]));
                 var screens = phone.Run("tab Search", "tap bag", "type \"\"", "tap Delete all");
                 Assert.Contains("Recent searches\nDelete all\nNissin RAOH\nsoba\ncup\nbag\nufo\nPopular searches", screens[1]);
                 Assert.Contains("search: bag", screens[2]);
@@ -59,7 +57,7 @@ namespace FenroTro.Tests
                 Assert.Contains("camera\nScan a ramen barcode\n[Flash]\nLine the barcode up in the frame\n[Cancel]", screens[2]);
                 Assert.Contains("camera (torch on)", screens[3]);
                 Assert.Contains("search: Nissin Yakisoba UFO", screens[4]);
-                Assert.Equal(new[] { "Nissin Yakisoba UFO" }, Names(screens[4]));
+                Assert.Equal(new[] { "Nissin Yakisoba UFO" }, Phone.Names(screens[4]));
                 Assert.Contains("No ramen has this barcode.", screens[6]);
                 Assert.Contains("tabs: Ramen <Search> Favorites", screens[8]);
             }
@@ -72,10 +70,10 @@ namespace FenroTro.Tests
             {
                 var screens = phone.Run("tab Search", "type Nissin cup", "search", "type ace cook bag", "search",
                     "type マルちゃん", "search", "type Nissin", "search", "scroll");
-                Assert.Equal(new[] { "Cup Noodles Seafood", "Cup Noodles", "Nissin Donbei Kitsune Udon", "Nissin Yakisoba UFO", "Nissin Microwave Cup Noodles", "Nissin Curry Meshi Beef" }, Names(screens[3]));
-                Assert.Equal(new[] { "Ace Cook Wantanmen" }, Names(screens[5]));
-                Assert.Equal(new[] { "Maruchan Regular Noodles Cup Miso", "Maruchan Regular Noodles Shoyu", "Maruchan Red Kitsune Udon", "Maruchan Green Tanuki Soba", "Maruchan Maji-mori Shoyu Tonkotsu", "Maruchan Yakisoba Bento" }, Names(screens[7]));
-                Assert.Equal(8, Names(screens[10]).Length);
+                Assert.Equal(new[] { "Cup Noodles Seafood", "Cup Noodles", "Nissin Donbei Kitsune Udon", "Nissin Yakisoba UFO", "Nissin Microwave Cup Noodles", "Nissin Curry Meshi Beef" }, Phone.Names(screens[3]));
+                Assert.Equal(new[] { "Ace Cook Wantanmen" }, Phone.Names(screens[5]));
+                Assert.Equal(new[] { "Maruchan Regular Noodles Cup Miso", "Maruchan Regular Noodles Shoyu", "Maruchan Red Kitsune Udon", "Maruchan Green Tanuki Soba", "Maruchan Maji-mori Shoyu Tonkotsu", "Maruchan Yakisoba Bento" }, Phone.Names(screens[7]));
+                Assert.Equal(8, Phone.Names(screens[10]).Length);
             }
         }
 
@@ -86,7 +84,7 @@ namespace FenroTro.Tests
             {
                 var screens = phone.Run("tab Search", "tap Barcode", "barcode 490100700103", "tap Barcode", "barcode 4905007005057");
                 Assert.Contains("No ramen has this barcode.", screens[3]);
-                Assert.Equal(new[] { "Ace Cook Wantanmen" }, Names(screens[5]));
+                Assert.Equal(new[] { "Ace Cook Wantanmen" }, Phone.Names(screens[5]));
             }
         }
     }
