@@ -13,7 +13,7 @@ namespace FenroTro.Droid
     /// Hosts the Forms app. Started from a notification, it carries the ramen number in the
     /// notification's data extra and opens that ramen's timer.
     /// </summary>
-    [Activity(Label = "FenroTro", Icon = "@drawable/goku_black", ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation)]
+    [Activity(Label = "FenroTro", Icon = "@drawable/goku_black", Theme = "@style/MainTheme", ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation)]
     public class MainActivity : FormsAppCompatActivity
     {
         public static MainActivity Instance { get; private set; }
@@ -26,10 +26,20 @@ namespace FenroTro.Droid
             Instance = this;
             Hanlder_back_press_close = new BackPressCloseHandler(this);
 
+            Rg.Plugins.Popup.Popup.Init(this);
+            Xamarin.Essentials.Platform.Init(this, savedInstanceState);
             Forms.Init(this, savedInstanceState);
+            FFImageLoading.Forms.Platform.CachedImageRenderer.Init(true);
+            ZXing.Net.Mobile.Forms.Android.Platform.Init();
 
             string data = Intent?.GetStringExtra(AndroidNotificationManager.DataKey);
             LoadApplication(data == null ? new App() : new App(AppCreationType.NOTIFICATION, data));
+        }
+
+        public override void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults)
+        {
+            Xamarin.Essentials.Platform.OnRequestPermissionsResult(requestCode, permissions, grantResults);
+            base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
         }
 
         public void SetStatusBarColor(Color color)

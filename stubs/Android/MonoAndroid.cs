@@ -235,6 +235,8 @@ namespace Android.Content.PM
 {
     [Flags]
     public enum ConfigChanges { Orientation = 0x80, ScreenSize = 0x400 }
+
+    public enum Permission { Denied = -1, Granted = 0 }
 }
 
 namespace Android.Content
@@ -448,6 +450,13 @@ namespace Android.App
 
         public virtual void OnBackPressed() => Finish();
 
+        /// <summary>The system asks the user and answers through OnRequestPermissionsResult.</summary>
+        public void RequestPermissions(string[] permissions, int requestCode) => ActivityStack.RequestPermissions(this, permissions, requestCode);
+
+        public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Android.Content.PM.Permission[] grantResults)
+        {
+        }
+
         public void Finish()
         {
             if (IsFinishing)
@@ -571,6 +580,13 @@ namespace Android.App
         });
 
         public static void BackPressed() => MainHandler.Post(() => Top?.OnBackPressed());
+
+        /// <summary>How the user answers when asked for a permission; Granted unless set.</summary>
+        public static readonly Dictionary<string, Android.Content.PM.Permission> Permission_answers = new Dictionary<string, Android.Content.PM.Permission>();
+
+        internal static void RequestPermissions(Activity activity, string[] permissions, int request_code) => MainHandler.Post(() =>
+            activity.OnRequestPermissionsResult(request_code, permissions, permissions
+                .Select(permission => Permission_answers.GetValueOrDefault(permission, Android.Content.PM.Permission.Granted)).ToArray()));
 
         internal static void SendBroadcast(Intent intent) => MainHandler.Post(() =>
             ((BroadcastReceiver)Activator.CreateInstance(intent.Component)).OnReceive(Application.Context, intent));

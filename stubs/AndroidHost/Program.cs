@@ -24,6 +24,7 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
 using Android.App;
+using Android.Content.PM;
 using Android.Gms.Ads;
 using Android.OS;
 using FFImageLoading.Forms;
@@ -31,6 +32,7 @@ using Plugin.SimpleAudioPlayer;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.Android;
 using ZXing.Net.Mobile.Forms;
 using Application = Android.App.Application;
@@ -129,7 +131,7 @@ class Phone
             case "open": ActivityStack.MoveToForeground(); return null;
             case "wait": Thread.Sleep(TimeSpan.FromSeconds(double.Parse(rest, CultureInfo.InvariantCulture))); return null;
             case "screen": return null;
-            case "camera": Permissions.Answers[typeof(Permissions.Camera)] = rest == "deny" ? PermissionStatus.Denied : PermissionStatus.Granted; return null;
+            case "camera": ActivityStack.Permission_answers["android.permission.CAMERA"] = rest == "deny" ? Permission.Denied : Permission.Granted; return null;
             case "ads": AdNetwork.Fills = rest != "empty"; return null;
         }
         Settle();
@@ -193,11 +195,14 @@ class Phone
             case RadioButton radio: items.Add(new Item($"({(radio.IsChecked ? "x" : " ")}) {radio.Content}", radio, list, row)); return;
             case Label label: if (!string.IsNullOrEmpty(label.Text)) items.Add(new Item(label.Text, label, list, row)); return;
             case SearchBar search_bar: items.Add(new Item($"search: {(string.IsNullOrEmpty(search_bar.Text) ? "(" + search_bar.Placeholder + ")" : search_bar.Text)}", search_bar, list, row)); return;
-            case CachedImage image: items.Add(new Item($"image: {image.Shown.Replace("FenroTro.AppRes.", "")}", image, list, row)); return;
-            case ZXingScannerView scanner: items.Add(new Item("camera" + (scanner.IsTorchOn ? " (torch on)" : ""), scanner, list, row)); return;
+            case CachedImage image: items.Add(new Item("image: " + (HasRenderer(image) ? image.Shown.Replace("FenroTro.AppRes.", "") : "(no renderer)"), image, list, row)); return;
+            case ZXingScannerView scanner: items.Add(new Item("camera" + (!HasRenderer(scanner) ? " (no renderer)" : scanner.IsTorchOn ? " (torch on)" : ""), scanner, list, row)); return;
         }
         foreach (var child in element.LogicalChildren) Walk(child, items, list, row);
     }
+
+    /// <summary>Views of the packages are drawn only once their renderer is registered.</summary>
+    static bool HasRenderer(View view) => Registrar.Registered.GetHandlerType(view.GetType()) != null;
 
     static string Name(Item item) => item.Element switch
     {
@@ -347,6 +352,7 @@ class Phone
     {
         var scanner = FirstShown<ZXingScannerView>();
         if (scanner == null) return "(no camera on screen)";
+        if (!HasRenderer(scanner)) return "(the camera read nothing)";
         var writer = new ZXing.BarcodeWriterPixelData
         {
             Format = digits.Length == 13 ? ZXing.BarcodeFormat.EAN_13 : ZXing.BarcodeFormat.CODE_128,

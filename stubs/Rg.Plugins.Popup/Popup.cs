@@ -1,5 +1,6 @@
 // Stand-in for Rg.Plugins.Popup: a popup page type and a navigation service that keeps a real
-// popup stack, sending Appearing/Disappearing as pages are pushed and removed.
+// popup stack, sending Appearing/Disappearing as pages are pushed and removed. Pushing throws until
+// the platform's Popup.Init (stubs/Android) has run.
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -34,12 +35,19 @@ namespace Rg.Plugins.Popup.Services
     {
         public static Contracts.IPopupNavigation Instance { get; } = new PopupNavigation();
 
+        /// <summary>Set by Popup.Init on the platform (stubs/Android).</summary>
+        internal static bool Is_initialized { get; set; }
+
         readonly List<PopupPage> _stack = new List<PopupPage>();
 
         public IReadOnlyList<PopupPage> PopupStack => _stack;
 
         public Task PushAsync(PopupPage page, bool animate = true)
         {
+            if (!Is_initialized)
+            {
+                throw new System.InvalidOperationException("You MUST call Rg.Plugins.Popup.Popup.Init(); prior to using it.");
+            }
             page.Parent = Application.Current?.MainPage;
             _stack.Add(page);
             page.SendAppearing();

@@ -1,5 +1,6 @@
 // Stand-in for the device side of Xamarin.Essentials (Vibration, Permissions, DeviceInfo, Share):
-// the device keeps what it is asked for, so the host can print it.
+// the device keeps what it is asked for, so the host can print it. Permission requests go through
+// the Android side (Platform in stubs/Android), which Platform.Init sets up.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -14,20 +15,27 @@ namespace Xamarin.Essentials
 
     public static class Permissions
     {
-        // What the user answers when asked; Unknown until the user answers.
-        public static readonly Dictionary<Type, PermissionStatus> Answers = new Dictionary<Type, PermissionStatus>();
         public static readonly Dictionary<Type, PermissionStatus> States = new Dictionary<Type, PermissionStatus>();
+
+        /// <summary>Asks the platform for an Android permission; set by Platform.Init on Android.</summary>
+        internal static Func<string, Task<bool>> Platform_request;
 
         public abstract class BasePermission
         {
+            internal virtual string Android_permission => null;
+
             public virtual Task<PermissionStatus> CheckStatusAsync()
                 => Task.FromResult(States.TryGetValue(GetType(), out var status) ? status : PermissionStatus.Unknown);
 
-            public virtual Task<PermissionStatus> RequestAsync()
+            public virtual async Task<PermissionStatus> RequestAsync()
             {
-                var status = Answers.TryGetValue(GetType(), out var answer) ? answer : PermissionStatus.Granted;
+                if (Platform_request == null)
+                {
+                    throw new NullReferenceException("The current Activity can not be detected. Ensure that you have called Init in your Activity or Application class.");
+                }
+                var status = await Platform_request(Android_permission) ? PermissionStatus.Granted : PermissionStatus.Denied;
                 States[GetType()] = status;
-                return Task.FromResult(status);
+                return status;
             }
 
             public virtual bool ShouldShowRationale()
@@ -36,6 +44,7 @@ namespace Xamarin.Essentials
 
         public class Camera : BasePermission
         {
+            internal override string Android_permission => "android.permission.CAMERA";
         }
     }
 

@@ -5,7 +5,8 @@ namespace FenroTro.Droid
 {
     /// <summary>
     /// Receives the broadcast of an alarm set by AndroidNotificationManager and shows its
-    /// notification.
+    /// notification. When Android started the app's process for the alarm alone, it makes the
+    /// manager first.
     /// </summary>
     [BroadcastReceiver(Enabled = true, Exported = false)]
     public class AlarmHandler : BroadcastReceiver
@@ -14,7 +15,7 @@ namespace FenroTro.Droid
         {
             if (AndroidNotificationManager.Instance == null)
             {
-                return;
+                new AndroidNotificationManager().Initialize();
             }
 
             AndroidNotificationManager.Instance.ShowByAlarmManager(
