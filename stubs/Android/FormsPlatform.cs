@@ -222,13 +222,13 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         public Task PushAsync(Page page) => PushAsync(page, true);
-        public Task PushAsync(Page page, bool animated) => throw new InvalidOperationException("PushAsync is not supported globally on Android, please use a NavigationPage.");
+        public Task PushAsync(Page page, bool animated) => throw new InvalidOperationException("PushAsync works only on a page inside a NavigationPage.");
         public Task<Page> PopAsync() => PopAsync(true);
-        public Task<Page> PopAsync(bool animated) => throw new InvalidOperationException("PopAsync is not supported globally on Android, please use a NavigationPage.");
+        public Task<Page> PopAsync(bool animated) => throw new InvalidOperationException("PopAsync works only on a page inside a NavigationPage.");
         public Task PopToRootAsync() => PopToRootAsync(true);
-        public Task PopToRootAsync(bool animated) => throw new InvalidOperationException("PopToRootAsync is not supported globally on Android, please use a NavigationPage.");
-        public void InsertPageBefore(Page page, Page before) => throw new InvalidOperationException("InsertPageBefore is not supported globally on Android, please use a NavigationPage.");
-        public void RemovePage(Page page) => throw new InvalidOperationException("RemovePage is not supported globally on Android, please use a NavigationPage.");
+        public Task PopToRootAsync(bool animated) => throw new InvalidOperationException("PopToRootAsync works only on a page inside a NavigationPage.");
+        public void InsertPageBefore(Page page, Page before) => throw new InvalidOperationException("InsertPageBefore works only on a page inside a NavigationPage.");
+        public void RemovePage(Page page) => throw new InvalidOperationException("RemovePage works only on a page inside a NavigationPage.");
 
         /// <summary>True when the page is on screen: it is the top page or the shown child of one.</summary>
         bool IsShown(Page page)

@@ -46,7 +46,7 @@ namespace Rg.Plugins.Popup.Services
         {
             if (!Is_initialized)
             {
-                throw new System.InvalidOperationException("You MUST call Rg.Plugins.Popup.Popup.Init(); prior to using it.");
+                throw new System.InvalidOperationException("A popup was pushed before Popup.Init ran.");
             }
             page.Parent = Application.Current?.MainPage;
             _stack.Add(page);

@@ -31,7 +31,7 @@ namespace Xamarin.Essentials
             {
                 if (Platform_request == null)
                 {
-                    throw new NullReferenceException("The current Activity can not be detected. Ensure that you have called Init in your Activity or Application class.");
+                    throw new NullReferenceException("A permission was requested before Platform.Init ran, so no activity can ask for it.");
                 }
                 var status = await Platform_request(Android_permission) ? PermissionStatus.Granted : PermissionStatus.Denied;
                 States[GetType()] = status;
