@@ -39,7 +39,7 @@ namespace Android.Gms.Ads
 
     public class LoadAdError : AdError
     {
-        public LoadAdError() : base(3, "No fill.")
+        public LoadAdError() : base(3, "No ad was available for this request.")
         {
         }
     }
@@ -236,7 +236,7 @@ namespace Android.Gms.Ads.Rewarded
         {
             if (!IsLoaded)
             {
-                callback.OnRewardedAdFailedToShow(new AdError(1, "The ad is not ready."));
+                callback.OnRewardedAdFailedToShow(new AdError(1, "The ad was shown before it had loaded."));
                 return;
             }
             IsLoaded = false;
