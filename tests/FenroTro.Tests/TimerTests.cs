@@ -77,13 +77,16 @@ namespace FenroTro.Tests
         {
             using (var phone = new Phone())
             {
-                var screens = phone.Run("scroll", "tap Timer @ Ace Cook Soup Harusame Mini", "tap Start", "wait 62", "tap Confirm");
+                var screens = phone.Run("scroll", "tap Timer @ Ace Cook Soup Harusame Mini", "tap Start", "wait 62", "ads empty", "tap Confirm",
+                    "ads fill", "tap Start", "wait 62", "tap Confirm");
                 Assert.Contains("popup:\nYour ramen is ready!", screens[4]);
                 Assert.Contains("vibrate: 1.5 s", screens[4]);
                 Assert.Contains("sound playing", screens[4]);
-                Assert.Contains("ad shown: interstitial", screens[5]);
-                Assert.DoesNotContain("sound playing", screens[5]);
-                Assert.Contains("01:00.00\n[Reset] (off)\n[Start]", screens[5]);
+                Assert.Contains("ad shown: interstitial", screens[6]);
+                Assert.DoesNotContain("sound playing", screens[6]);
+                Assert.Contains("01:00.00\n[Reset] (off)\n[Start]", screens[6]);
+                // The reload after the first ad failed; the next timer loads a new one.
+                Assert.Contains("ad shown: interstitial", screens[10]);
             }
         }
     }
@@ -100,6 +103,18 @@ namespace FenroTro.Tests
                 Assert.Contains("popup:\nYour ramen is ready!", screens[7]);
                 Assert.DoesNotContain("ad shown", screens[8]);
                 Assert.Contains("02:00.00", screens[8]);
+            }
+        }
+
+        [Fact]
+        public void A_rewarded_ad_whose_reload_failed_is_loaded_again_when_the_app_is_opened_anew()
+        {
+            using (var phone = new Phone())
+            {
+                var screens = phone.Run("scroll", "scroll", "tap Timer @ Nissin Microwave Cup Noodles", "tap Start", "wait 6", "ads empty", "tap Watch ad",
+                    "ads fill", "home", "wait 117", "notification", "tap Confirm", "tap Confirm", "tap Start", "wait 6");
+                Assert.Contains("ad shown: rewarded", screens[7]);
+                Assert.Contains("popup:\nNotice\nWould you watch an ad to support the app?", screens[15]);
             }
         }
     }

@@ -35,7 +35,7 @@ namespace FenroTro.Droid.Services
         public Task ReadyInterstitialAd()
         {
             // A non-null ad only means it was created, not that it loaded. A load that is still
-            // running or has failed also returns true here.
+            // running also returns true here; a failed load has dropped the ad.
             if (_interstitial_ad != null)
             {//Already created
                 return Task.FromResult(true);
@@ -125,6 +125,8 @@ namespace FenroTro.Droid.Services
         /// </summary>
         void AdFailedInterstitialAd()
         {
+            // Dropped, so the next display call creates and loads a new ad.
+            _interstitial_ad = null;
         }
         #endregion
 
@@ -210,6 +212,8 @@ namespace FenroTro.Droid.Services
 
         private void RewardedAdFailedToLoad()
         {
+            // Dropped, so the next ReadyRewardedAd call loads a new ad.
+            _rewarded_ad = null;
         }
 
 

@@ -93,6 +93,7 @@ namespace FenroTro.AppContents.Common
                         if (cur_static_action == call_back) return true;
                         
                         _func_mc_unsubscribe?.Invoke(view_model, api_no, cur_static_action);
+                        _dic_static_action_data.Remove(api_no);
                     }
                     break;
                 case MCSubscribeType.DYNAMIC:
@@ -101,12 +102,13 @@ namespace FenroTro.AppContents.Common
                         if (cur_dynamic_action == call_back) return true;
                         
                         _func_mc_unsubscribe?.Invoke(view_model, api_no, cur_dynamic_action);
+                        _dic_dynamic_action_data.Remove(api_no);
                     }
                     break;
             }
             
             // The callback is only stored once subscribe succeeds. After a failure the old
-            // callback is already unsubscribed, so nothing is subscribed for that key.
+            // callback is already unsubscribed and removed, so nothing is kept for that key.
             if (_func_mc_subscribe == null || !_func_mc_subscribe(view_model, api_no, call_back)) return false;
             
             switch (type)

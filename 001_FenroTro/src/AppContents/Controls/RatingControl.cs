@@ -569,6 +569,7 @@ namespace FenroTro.AppContents.Controls
                     if (_first_touch_press_time_ == DateTime.MinValue) break;
                     
                     TimeSpan curPressTimeSpan = DateTime.Now - _first_touch_press_time_;
+                    _first_touch_press_time_ = DateTime.MinValue;
                     if (1 < curPressTimeSpan.TotalSeconds)
                     {
                         Util.DoVibrate(0.015);

@@ -65,6 +65,7 @@ namespace FenroTro.AppContents.Model
             Array.Clear(_count_in_rating, 0, _count_in_rating.Length);
             _average_rating = 0;
             _total_rating_count = 0;
+            _total_rating = 0;
             _most_rated = 0;
             _standard_deviation = -1;
             Array.Clear(_height_rate_in_graph, 0, _height_rate_in_graph.Length);

@@ -214,6 +214,7 @@ namespace FenroTro.AppContents.ViewModel
 			Title = "";
 			Image_url = "";
 			Desc = "";
+			Is_visible_desc = false;
 
 			Name_button1 = Res.TXT_ID_CONFIRM;
 			Name_button2 = Res.TXT_ID_CANCEL;

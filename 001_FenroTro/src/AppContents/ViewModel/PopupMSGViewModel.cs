@@ -205,23 +205,21 @@ namespace FenroTro.AppContents.ViewModel
         public ICommand ConfirmCommand => new AsyncCommand(ConfirmAsync);
         public ICommand CancelCommand => new AsyncCommand(CancelAsync);
 
-        private Task ConfirmAsync()
+        private async Task ConfirmAsync()
         {
             Task confirm_task = UISys.Get.ReomvePopupAync(this, true);
+            await confirm_task;
 
             //ポップアップの除去が終わった後でFuncを呼ばないと、サウンドが再生できない
             _func_call_back_by_button?.Invoke(1);
-
-            return confirm_task;
         }
 
-        private Task CancelAsync()
+        private async Task CancelAsync()
         {
             Task confirm_task = UISys.Get.ReomvePopupAync(this, true);
+            await confirm_task;
 
             _func_call_back_by_button?.Invoke(2);
-
-            return confirm_task;
         }
 
         private void SetPoupData(PopupMSGData popup_msg_data)

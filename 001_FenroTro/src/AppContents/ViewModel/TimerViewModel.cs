@@ -631,7 +631,7 @@ namespace FenroTro.AppContents.ViewModel
         private void CallBackCookingTimer()
         {
             // The time of day is used instead of a monotonic clock. At midnight the difference
-            // goes negative and is skipped until the next baseline.
+            // goes negative, so a day is added to it.
             UpdateCookingTime(DateTime.Now.TimeOfDay);
         }
 
@@ -645,6 +645,10 @@ namespace FenroTro.AppContents.ViewModel
             }
 
             TimeSpan between_time_span = cur_time_span - _last_updated_time_span;
+            if (between_time_span < TimeSpan.Zero)
+            {
+                between_time_span += TimeSpan.FromDays(1);
+            }
 
             // Ticks less than 25 ms apart are skipped and their time is counted in the next
             // difference, so no time is lost.
@@ -681,7 +685,7 @@ namespace FenroTro.AppContents.ViewModel
         
         public bool IsRunningTimer()
         {
-            return _ui_mode != TimerViewUIMode.START ? true : false;
+            return _ui_mode == TimerViewUIMode.START ? true : false;
         }
 
         /// <summary>

@@ -167,12 +167,12 @@ namespace FenroTro.AppLogic.Common
                 return false;
             }
 
-            return base.Equals(data);
+            return this == data;
         }
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return _data_value_type?.GetHashCode() ?? 0;
         }
 
         /// <summary>

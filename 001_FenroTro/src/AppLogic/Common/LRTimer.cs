@@ -42,8 +42,9 @@ namespace FenroTro.AppLogic.Common
         /// </summary>
         public void SetTimer(TimeSpan time_span, Action callback, bool is_loop = false)
         {
-            // Calling SetTimer while a run is active replaces the interval and callback. It does
-            // not stop the earlier run.
+            // Calling SetTimer while a run is active stops the earlier run, then replaces the
+            // interval and callback.
+            Stop();
             State = LRTimerState.SET;
 
             this._time_span = time_span;
@@ -75,10 +76,14 @@ namespace FenroTro.AppLogic.Common
             Device.StartTimer(_time_span, () =>
             {
                 // A cancel is noticed only at the next tick, so after Stop the Device timer lives
-                // for up to one more interval without firing the callback.
+                // for up to one more interval without firing the callback. A run started since then
+                // keeps its state.
                 if (cts.IsCancellationRequested)
                 {
-                    State = LRTimerState.CANCEL;
+                    if (LRTimerState.STOP == State)
+                    {
+                        State = LRTimerState.CANCEL;
+                    }
                     return false;
                 }
 

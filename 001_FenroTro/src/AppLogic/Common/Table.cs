@@ -175,6 +175,8 @@ namespace FenroTro.AppLogic.Common
             _dic_record[primary_key] = record;
             _list_record.Add(record);
             _recent_list_record.Add(record);
+            // The new record is at the end of the list, so the list is no longer sorted.
+            InitSortData();
         }
 
         /// <summary>
@@ -184,7 +186,7 @@ namespace FenroTro.AppLogic.Common
         /// </summary>
         public Record GetRecord(string primary_key = "")
         {
-            if (_dic_record.TryGetValue(primary_key, out var record_data))
+            if (null != primary_key && _dic_record.TryGetValue(primary_key, out var record_data))
             {
                 return record_data;
             }
@@ -347,9 +349,8 @@ namespace FenroTro.AppLogic.Common
                 return;
             }
 
-            // Sorting again by the same column and direction is skipped, so any insertion after a
-            // sort leaves the list unsorted until InitSortData or ClearRecordList resets the sort
-            // state.
+            // Sorting again by the same column and direction is skipped; adding a record resets
+            // the sort state, so the next sort runs.
             if (column_no == _sort_field_index && UserDataTableSortType.ORDER_ASCENDING == _table_sort_type)
             {
                 return;

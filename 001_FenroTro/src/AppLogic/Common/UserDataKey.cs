@@ -63,11 +63,7 @@ namespace FenroTro.AppLogic.Common
 		public const string TB_FOLLOWER_COL_REG_DATE = "reg_date";
 
 		public const int ID_TB_USER_FAVORITE_GENRE = 1106;
-		/// <summary>
-		/// Holds the same string as TB_FOLLOWER, so a lookup by name cannot tell these two tables
-		/// apart; only the numeric ids differ.
-		/// </summary>
-		public const string TB_USER_FAVORITE_GENRE = "tb_follwer";
+		public const string TB_USER_FAVORITE_GENRE = "tb_user_favorite_genre";
         public const string TB_USER_FAVORITE_GENRE_COL_GENRE = "genre";
         public const string TB_USER_FAVORITE_GENRE_COL_VALUE = "value";
 

@@ -269,7 +269,14 @@ namespace FenroTro.AppLogic.Common
 				return null;
 			}
 
-			XDocument xml_doc = XDocument.Load(stream);
+			XDocument xml_doc = null;
+			try
+			{
+				xml_doc = XDocument.Load(stream);
+			}
+			catch (Exception)
+			{
+			}
 			if (null == xml_doc)
 			{
 				stream.Close();
@@ -287,7 +294,14 @@ namespace FenroTro.AppLogic.Common
 				return null;
 			}
 
-			XDocument xml_doc = XDocument.Load(stream);
+			XDocument xml_doc = null;
+			try
+			{
+				xml_doc = XDocument.Load(stream);
+			}
+			catch (Exception)
+			{
+			}
 			if (null == xml_doc)
 			{
 				stream.Close();
@@ -335,8 +349,7 @@ namespace FenroTro.AppLogic.Common
 			return xml_doc;
 		}
 		/// <summary>
-		/// A parse error is swallowed, and the possibly empty document is still returned and never
-		/// null, so callers cannot tell a failed load from an empty one.
+		/// A parse error gives null, so callers can tell a failed load from an empty one.
 		/// </summary>
 		public static XmlDocument LoadXml(Stream stream)
 		{
@@ -348,7 +361,7 @@ namespace FenroTro.AppLogic.Common
 			}
 			catch (Exception)
 			{
-
+				return null;
 			}
 			return xml_doc;
 		}
@@ -1441,8 +1454,7 @@ namespace FenroTro.AppLogic.Common
 
 		/// <summary>
 		/// Comparison for List.Sort, ordering by higher average first, then higher total count,
-		/// then higher most-rated value, then lower data type. Equal items never return 0, so the
-		/// ordering between fully equal items depends on the sort.
+		/// then higher most-rated value, then lower data type. Items equal on every key return 0.
 		/// </summary>
 		public static int SortRatingDistributionModel(RatingDistributionModel left, RatingDistributionModel right)
 		{
@@ -1486,14 +1498,14 @@ namespace FenroTro.AppLogic.Common
 						{
 							return 1;
 						}
-						return -1;
+						return left.Data_type < right.Data_type ? -1 : 0;
 					}
 				}
 			}
 		}
 
 		/// <summary>
-		/// Puts higher weighted ratings first. Ties return -1, not 0.
+		/// Puts higher weighted ratings first. Ties return 0.
 		/// </summary>
 		public static int SortRatingDistributionModelByWeightedRating(RatingDistributionModel left, RatingDistributionModel right)
 		{
@@ -1506,7 +1518,7 @@ namespace FenroTro.AppLogic.Common
 			{
 				return 1;
 			}
-			return -1;
+			return left.Weighted_rating > right.Weighted_rating ? -1 : 0;
 			
 		}
 

@@ -534,9 +534,13 @@ namespace FenroTro.AppLogic.Data
             else
             {
                 /* 存在したらリセットする */
-                list_value.Clear();
-                // The previous list is cleared before it is replaced. Any code still holding the
-                // old list, for example from an earlier GetDataList call, sees it become empty.
+                // The previous list is cleared before it is replaced, unless the caller hands back
+                // that same list. Any other code still holding the old list, for example from an
+                // earlier GetDataList call, sees it become empty.
+                if (list_value != list_data)
+                {
+                    list_value.Clear();
+                }
                 dic_data_list[key] = list_data;
             }
             return true;

@@ -120,10 +120,10 @@ namespace FenroTro.AppLogic.Data
 				// value it cannot convert lands in the catch below.
 				return (T)Convert.ChangeType(data_obj, typeof(T));
 			}
-			catch(InvalidCastException e)
+			catch(Exception e)
 			{
 				LRLog.Format("Error CommonLocalInfo.GetData() msg: {0} => 'key: {1}', 'obj_data_type: {2}' 'default_data_type: {3}'",
-				e.Message, key, data_obj.GetType(), default_data.GetType());
+				e.Message, key, data_obj?.GetType(), typeof(T));
 				return default_data;
 			}
 		}

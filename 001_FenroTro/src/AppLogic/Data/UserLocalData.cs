@@ -198,12 +198,12 @@ namespace FenroTro.AppLogic.Data
         {
             if (data.IsNullorEmpty())
             {
-                DelMyUserData("favorites_ramen_list");
+                DelMyUserData("favorites_ramen_list", is_auto_save);
                 return true;
             }
 
-            // The order of the saved numbers follows the HashSet's enumeration order, so callers
-            // must not rely on it.
+            // The order of the saved numbers follows the HashSet's enumeration order, which is the
+            // order the favourites were added, since removals rebuild the set.
             var data_string = string.Join(",", data);
             return SaveMyUserData("favorites_ramen_list", data_string, is_auto_save);
         }
@@ -233,6 +233,9 @@ namespace FenroTro.AppLogic.Data
             }
 
             Hashset_favorites_ramen.Remove(ramen_no);
+            // Rebuilt so the freed slot is not reused by the next add, which keeps the set in the
+            // order the favourites were added.
+            Hashset_favorites_ramen = new HashSet<uint>(Hashset_favorites_ramen.ToList());
             return SaveMyFavoritesRamenList(Hashset_favorites_ramen);
         }
 

@@ -95,9 +95,10 @@ namespace FenroTro.AppLogic.Systems
             {
                 return null;
             }
-            // If Init fails, null is returned. The half-initialised object is not shut down here.
+            // If Init fails, the half-initialised object is shut down and null is returned.
             if (!info_sys.Init())
             {
+                info_sys.ShutDown();
                 return null;
             }
             return info_sys;

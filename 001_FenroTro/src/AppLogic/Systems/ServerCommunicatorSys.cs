@@ -184,11 +184,16 @@ namespace FenroTro.AppLogic.Systems {
 			// body.
 			success = CheckFailNetworkError(http_res_msg, out pr_svr_res_model);
 			if (success) {
-				pr_svr_res_model = JsonConvert.DeserializeObject<PRServerResponseModel>(serialized_data, _json_deserialize_setting);
+				try {
+					pr_svr_res_model = JsonConvert.DeserializeObject<PRServerResponseModel>(serialized_data, _json_deserialize_setting);
+				}
+				catch (Exception) {
+					pr_svr_res_model = null;
+				}
 				// fail stream reading
 				if (null == pr_svr_res_model) {
 					success = false;
-					// 30005 is the local code used when the body cannot be parsed.
+					// 30005 is the local code used when the body is empty or cannot be parsed.
 					pr_svr_res_model = new PRServerResponseModel(30005, null);
 				}
 				else if (ErrorServerCode.NO_ERROR != pr_svr_res_model.error_code) {
@@ -235,13 +240,13 @@ namespace FenroTro.AppLogic.Systems {
 				_retry_request_param.Tag = ServerConnectorSys.Get.GetHttpTag(http_res_msg);
 				_retry_request_param.Url = http_res_msg.RequestMessage.RequestUri.ToString();
 				_retry_request_param.Request_type = http_res_msg.RequestMessage.Method;
-				_retry_request_param.Request_data = http_res_msg.RequestMessage.Content?.ToString();
+				_retry_request_param.Request_data = http_res_msg.RequestMessage.Content?.ReadAsStringAsync().Result;
 				_retry_request_param.Dic_property = dic_req_property;
 
 				ShowErrorSysMSGBoxTwoBtn(error_code, server_api_no);
 				return error_code;
 			}
-			else if (40000 <= error_code && error_code < 40000) {
+			else if (40000 <= error_code && error_code < 50000) {
 				switch (error_code) {
 				case ErrorServerCode.ERROR_FAIL_REQUIREMENT:
 					break;

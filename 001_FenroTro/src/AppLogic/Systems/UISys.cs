@@ -318,9 +318,7 @@ namespace FenroTro.AppLogic.Systems
 
 			if (page is Rg.Plugins.Popup.Pages.PopupPage)
 			{
-				// The animate argument is not used here; popups are always pushed without
-				// animation.
-				await PopupNavigation.Instance.PushAsync(page as Rg.Plugins.Popup.Pages.PopupPage, false);
+				await PopupNavigation.Instance.PushAsync(page as Rg.Plugins.Popup.Pages.PopupPage, animate);
 			}
 			else
 			{
