@@ -207,8 +207,7 @@ namespace FenroTro.AppContents.ViewModel
 
         private async Task ConfirmAsync()
         {
-            Task confirm_task = UISys.Get.ReomvePopupAync(this, true);
-            await confirm_task;
+            await UISys.Get.ReomvePopupAync(this, true);
 
             //ポップアップの除去が終わった後でFuncを呼ばないと、サウンドが再生できない
             _func_call_back_by_button?.Invoke(1);
@@ -216,8 +215,7 @@ namespace FenroTro.AppContents.ViewModel
 
         private async Task CancelAsync()
         {
-            Task confirm_task = UISys.Get.ReomvePopupAync(this, true);
-            await confirm_task;
+            await UISys.Get.ReomvePopupAync(this, true);
 
             _func_call_back_by_button?.Invoke(2);
         }

@@ -234,7 +234,8 @@ namespace FenroTro.AppLogic.Data
 
             Hashset_favorites_ramen.Remove(ramen_no);
             // Rebuilt so the freed slot is not reused by the next add, which keeps the set in the
-            // order the favourites were added.
+            // order the favourites were added. It goes through a list because a set copied from a
+            // set can keep the freed slot.
             Hashset_favorites_ramen = new HashSet<uint>(Hashset_favorites_ramen.ToList());
             return SaveMyFavoritesRamenList(Hashset_favorites_ramen);
         }
