@@ -18,13 +18,13 @@ namespace FenroTro.Droid
     {
         public static MainActivity Instance { get; private set; }
 
-        public BackPressCloseHandler Hanlder_back_press_close { get; private set; }
+        public BackPressCloseHandler Handler_back_press_close { get; private set; }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
             Instance = this;
-            Hanlder_back_press_close = new BackPressCloseHandler(this);
+            Handler_back_press_close = new BackPressCloseHandler(this);
 
             Rg.Plugins.Popup.Popup.Init(this);
             Xamarin.Essentials.Platform.Init(this, savedInstanceState);
@@ -55,7 +55,7 @@ namespace FenroTro.Droid
         {
             if (LRUtilAndroid.IsEndCurrentPage())
             {
-                Hanlder_back_press_close.OnBackPressed();
+                Handler_back_press_close.OnBackPressed();
                 return;
             }
             base.OnBackPressed();

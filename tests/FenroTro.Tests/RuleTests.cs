@@ -29,7 +29,7 @@ namespace FenroTro.Tests
         public void The_next_page_is_due_when_three_rows_or_fewer_remain_below_the_row_shown(int index, bool is_bottom)
         {
             var rows = new ObservableCollection<int>(Enumerable.Range(0, 20));
-            var checker = new PagingDataChecker(ScorllUIType.LIST_VIEW);
+            var checker = new PagingDataChecker(ScrollUIType.LIST_VIEW);
             Assert.Equal(is_bottom, checker.CheckBottomInListView(rows, new ItemVisibilityEventArgs(rows[index], index)));
         }
 
@@ -37,7 +37,7 @@ namespace FenroTro.Tests
         public void Pages_load_once_each_in_order_until_a_page_adds_nothing()
         {
             var loaded = new List<int>();
-            var checker = new PagingDataChecker(ScorllUIType.LIST_VIEW);
+            var checker = new PagingDataChecker(ScrollUIType.LIST_VIEW);
             checker.Init();
             Assert.False(checker.TryLoadLocalData(0, loaded.Add, 2));
             Assert.True(checker.TryLoadLocalData(0, loaded.Add, 1));

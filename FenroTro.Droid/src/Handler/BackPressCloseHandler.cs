@@ -8,7 +8,7 @@ namespace FenroTro.Droid.Handler
 {
     public class BackPressCloseHandler
     {
-        const long _wating_time_for_close = 2000;
+        const long _waiting_time_for_close = 2000;
         long _back_btn_pressed_time;
         Toast _toast;
 
@@ -24,7 +24,7 @@ namespace FenroTro.Droid.Handler
             
             // Outside the 2000 ms window, this press is recorded and the hint is shown. The time
             // starts at zero, so the first press always lands here.
-            if (_back_btn_pressed_time + _wating_time_for_close < temp_time)
+            if (_back_btn_pressed_time + _waiting_time_for_close < temp_time)
             {
                 _back_btn_pressed_time = temp_time;
                 ShowGuide(Res.TXT_ID_M_CLOSE_APP);
@@ -33,7 +33,7 @@ namespace FenroTro.Droid.Handler
 
             // Example: hint at 10000 ms, next press at 11500 ms, which is within 12000, so the
             // activity finishes.
-            if (temp_time <= _back_btn_pressed_time + _wating_time_for_close)
+            if (temp_time <= _back_btn_pressed_time + _waiting_time_for_close)
             {
                 activity.Finish();                
                 HideGuide();
@@ -57,7 +57,7 @@ namespace FenroTro.Droid.Handler
 
             // This shares the back-press timestamp. A message is refused while a window is open,
             // and showing one opens a window, so a back press within 2000 ms finishes.
-            if (temp_time <= _back_btn_pressed_time + _wating_time_for_close)
+            if (temp_time <= _back_btn_pressed_time + _waiting_time_for_close)
             {
                 return false;
             }

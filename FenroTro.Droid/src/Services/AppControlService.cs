@@ -39,7 +39,7 @@ namespace FenroTro.Droid.Services
         public bool ShowToastMsgUI(string msg)
         {
             // Also returns false while a back-press hint is still within its 2000 ms window.
-            return MainActivity.Instance?.Hanlder_back_press_close.ShowToastMsgUI(msg) ?? false;
+            return MainActivity.Instance?.Handler_back_press_close.ShowToastMsgUI(msg) ?? false;
         }
 
         /// <summary>
@@ -48,7 +48,7 @@ namespace FenroTro.Droid.Services
         /// </summary>
         public void HideToastMsgUI()
         {
-            MainActivity.Instance?.Hanlder_back_press_close.HideToastMsgUI();
+            MainActivity.Instance?.Handler_back_press_close.HideToastMsgUI();
         }
 
         /// <summary>

@@ -39,7 +39,7 @@ namespace FenroTro.AppData
 
         public const int GET_RAMEN_RATING = 1501;
         public const int SET_RAMEN_RATING = 1502;
-        public const int GET_RAMEN_RATING_RECEMT = 1503;
+        public const int GET_RAMEN_RATING_RECENT = 1503;
         public const int GET_RAMEN_PREDICTED_RATING = 1511;
 
         public const int GET_RAMEN_SEARCH = 1601;

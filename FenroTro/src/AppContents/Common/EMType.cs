@@ -40,7 +40,7 @@ namespace FenroTro.AppContents.Common
         SYNC_ALL_DATA = 5
     }
 
-    public enum ScorllUIType
+    public enum ScrollUIType
     {
         NONE = 0,
         SCROLL_VIEW = 1,

@@ -14,7 +14,7 @@ namespace FenroTro.AppContents.Common
         //for no delay, view need holding data
         private const int _min_count_request_data = 3;
         private PagingDataSourceType _data_source_type;
-        private ScorllUIType _ui_type;
+        private ScrollUIType _ui_type;
 
         private PagingDataStatus _data_status;
         public int Page_no { get; private set; } = 0;
@@ -22,7 +22,7 @@ namespace FenroTro.AppContents.Common
         private int _req_page_no = 0;
         private int _data_count = 0; 
 
-        public PagingDataChecker(ScorllUIType  ui_type, 
+        public PagingDataChecker(ScrollUIType  ui_type, 
                                 PagingDataSourceType data_source_type = PagingDataSourceType.LOCAL)
         {
             _ui_type = ui_type;
@@ -56,7 +56,7 @@ namespace FenroTro.AppContents.Common
             _data_status = PagingDataStatus.SET_DATA_IN_SCROLL_VIEW;
         }
 
-        public void CheckAndSetPagingData(bool succes, int page_no, int data_count)
+        public void CheckAndSetPagingData(bool success, int page_no, int data_count)
         {
             // A response for an older or different page is ignored.
             if (page_no != _req_page_no)
@@ -64,7 +64,7 @@ namespace FenroTro.AppContents.Common
                 return;
             }
 
-            if (!succes)
+            if (!success)
             {
                 _data_status = PagingDataStatus.RES_FAIL;
                 _data_count = data_count;
@@ -94,11 +94,11 @@ namespace FenroTro.AppContents.Common
         /// A scroll view must first report the data as shown with SetPagingDataInScrollView for
         /// pages after the first; a list view only needs the last response to have succeeded.
         /// </summary>
-        private bool CheckDataStatusBeforeReqeust()
+        private bool CheckDataStatusBeforeRequest()
         {
             switch(_ui_type)
             {
-                case ScorllUIType.SCROLL_VIEW:
+                case ScrollUIType.SCROLL_VIEW:
                     if (0 < Page_no)
                     {
                         return (_data_status == PagingDataStatus.SET_DATA_IN_SCROLL_VIEW);
@@ -108,7 +108,7 @@ namespace FenroTro.AppContents.Common
                         return (_data_status == PagingDataStatus.RES_SUCCESS);
                     }
 
-                case ScorllUIType.LIST_VIEW:
+                case ScrollUIType.LIST_VIEW:
                     return (_data_status == PagingDataStatus.RES_SUCCESS);
                 default:
                     return false;
@@ -125,7 +125,7 @@ namespace FenroTro.AppContents.Common
             // cannot request the same page twice.
             if (_req_page_no + 1 != req_page_no) return false;
 
-            if (CheckDataStatusBeforeReqeust() == false) return false;
+            if (CheckDataStatusBeforeRequest() == false) return false;
 
             // Status is set to REQUEST before calling load_func, so a second call that comes in
             // during the load is rejected.
@@ -144,7 +144,7 @@ namespace FenroTro.AppContents.Common
 
             if (_req_page_no + 1 != req_page_no) return false;
 
-            if (CheckDataStatusBeforeReqeust() == false) return false;
+            if (CheckDataStatusBeforeRequest() == false) return false;
 
             _data_status = PagingDataStatus.REQUEST;
             _req_page_no = req_page_no;
@@ -164,7 +164,7 @@ namespace FenroTro.AppContents.Common
 
             if (user_no <= 0) return false;
 
-            if (CheckDataStatusBeforeReqeust() == false) return false;
+            if (CheckDataStatusBeforeRequest() == false) return false;
 
             _data_status = PagingDataStatus.REQUEST;
             _req_page_no = req_page_no;
@@ -184,7 +184,7 @@ namespace FenroTro.AppContents.Common
 
             if (game_no <= 0) return false;
 
-            if (CheckDataStatusBeforeReqeust() == false) return false;
+            if (CheckDataStatusBeforeRequest() == false) return false;
 
             _data_status = PagingDataStatus.REQUEST;
             _req_page_no = req_page_no;

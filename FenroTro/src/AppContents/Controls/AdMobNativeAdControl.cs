@@ -27,7 +27,7 @@ namespace FenroTro.AppContents.Controls
         private void SetPlaceholderContent()
         {
             var grid = new Grid();
-            var aderizement_label = new Label
+            var advertisement_label = new Label
             {
                 Text = "AD",
                 FontSize = 32,
@@ -37,7 +37,7 @@ namespace FenroTro.AppContents.Controls
                 VerticalOptions = new LayoutOptions(LayoutAlignment.Center, true),
                 HorizontalOptions = new LayoutOptions(LayoutAlignment.Center, true)
             };
-            grid.Children.Add(aderizement_label);
+            grid.Children.Add(advertisement_label);
             Content = grid;
         }
     }

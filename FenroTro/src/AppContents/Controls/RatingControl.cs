@@ -77,7 +77,7 @@ namespace FenroTro.AppContents.Controls
                                     propertyChanged: UpdateStarsDisplay);
 
         public static readonly BindableProperty ImageHalfStarProperty =
-            BindableProperty.Create(propertyName: "Imag_half_star",
+            BindableProperty.Create(propertyName: "Image_half_star",
                                     returnType: typeof(ImageSource),
                                     declaringType: typeof(RatingControl),
                                     defaultValue: null,
@@ -167,7 +167,7 @@ namespace FenroTro.AppContents.Controls
             set { SetValue(ImageEmptyStarProperty, value); }
         }
 
-        public ImageSource Imag_half_star
+        public ImageSource Image_half_star
         {
             get { return (ImageSource)GetValue(ImageHalfStarProperty); }
             set { SetValue(ImageHalfStarProperty, value); }
@@ -268,7 +268,7 @@ namespace FenroTro.AppContents.Controls
             for (int i = 0; i < _column_count; i++)
             {
                 // Width here comes from the grid's WidthRequest at construction time; the real
-                // half-star boundary comes from CaculateColumnSizeInRatingGrid.
+                // half-star boundary comes from CalculateColumnSizeInRatingGrid.
                 TouchTrackingImage star_image = new TouchTrackingImage(IsTouchTracking)
                 {
                     WidthRequest = _back_grid.WidthRequest / _column_count,
@@ -299,11 +299,11 @@ namespace FenroTro.AppContents.Controls
             }
             else if (propertyName == "WidthRequest")
             {
-                CaculateColumnSizeInRatingGrid(this.WidthRequest);
+                CalculateColumnSizeInRatingGrid(this.WidthRequest);
             }
             else if (propertyName == "Width")
             {
-                CaculateColumnSizeInRatingGrid(this.Width);
+                CalculateColumnSizeInRatingGrid(this.Width);
             }
             else if (propertyName == "Rating")
             {
@@ -322,7 +322,7 @@ namespace FenroTro.AppContents.Controls
         /// Column width is what is left after the four gaps, split five ways. For a width of 216:
         /// (216 - 4*4) / 5 = 40, so the half boundary sits at 20.
         /// </summary>
-        private void CaculateColumnSizeInRatingGrid(double width_value)
+        private void CalculateColumnSizeInRatingGrid(double width_value)
         {
             // Width is -1 before layout; ignoring non-positive values keeps the previous column
             // size.
@@ -381,7 +381,7 @@ namespace FenroTro.AppContents.Controls
             {
                 if (this.Precision.Equals(PrecisionType.half))
                 {
-                    return Imag_half_star;
+                    return Image_half_star;
                 }
                 else {
                     return Image_empty_star;

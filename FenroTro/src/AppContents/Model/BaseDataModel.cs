@@ -89,11 +89,11 @@ namespace FenroTro.AppContents.Model
         }
     }
 
-    public class ComeleteCookingRamenData
+    public class CompleteCookingRamenData
     {
         public uint Ramen_no { get; private set; }
 
-        public ComeleteCookingRamenData(uint ramen_no)
+        public CompleteCookingRamenData(uint ramen_no)
         {
             Ramen_no = ramen_no;
         }

@@ -199,7 +199,7 @@ namespace FenroTro.AppContents.Model
             return _standard_deviation;
         }
 
-        public void CaculateWeightedRating(float min_vote_count, float average_rating_for_entire_list)
+        public void CalculateWeightedRating(float min_vote_count, float average_rating_for_entire_list)
         {
             // A minimum of at least 1 keeps v + m above zero when there are no votes.
             if(min_vote_count <= 0)
@@ -214,7 +214,7 @@ namespace FenroTro.AppContents.Model
 	        // m = 最小の有効ポイント数。ここにあたえられた数値未満のものはランキング上、除外される
 	        // C = 全商品の評価の平均。
 
-            Weighted_rating = Util.CaculateWeightedRating(_total_rating_count,
+            Weighted_rating = Util.CalculateWeightedRating(_total_rating_count,
                                                         min_vote_count,
                                                         _average_rating,
                                                         average_rating_for_entire_list);

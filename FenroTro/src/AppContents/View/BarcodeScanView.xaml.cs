@@ -37,7 +37,7 @@ namespace FenroTro.AppContents.View
                 // Stops analysis so repeated frames of the same barcode do not trigger navigation
                 // and sending again.
                 scan_view.IsAnalyzing = false;
-                await UISys.Get.NaviateBackAsync();
+                await UISys.Get.NavigateBackAsync();
                 // Sent after navigating back, so the previous screen is showing when the code
                 // arrives; a null result sends an empty string.
                 TMCSendByCMD(result is null ? "" : result.Text, ClassCmdID.RESULT_SCAN_BARCODE);

@@ -80,7 +80,7 @@ namespace FenroTro.AppContents.ViewModel {
       }
       Is_busy = true;
       
-      await UISys.Get.NaviateBackAsync();
+      await UISys.Get.NavigateBackAsync();
       
       Is_busy = false;
     }

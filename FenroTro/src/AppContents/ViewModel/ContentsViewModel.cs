@@ -12,12 +12,12 @@ namespace FenroTro.AppContents.ViewModel
 {
     public class SearchWordCheckerData
     {
-        public uint Compnay_no { get; set; }
+        public uint Company_no { get; set; }
         public RamenProductType Product_type { get; set; }
 
         public SearchWordCheckerData( uint company_no, RamenProductType type = RamenProductType.NONE)
         {
-            Compnay_no = company_no;
+            Company_no = company_no;
             Product_type = type;
         }
     }
@@ -83,20 +83,20 @@ namespace FenroTro.AppContents.ViewModel
 
             // One data instance is shared by all the keys below it, so changing it through one key
             // changes what every sibling key returns.
-            SearchWordCheckerData search_worc_checker_data = new SearchWordCheckerData(company_no, RamenProductType.RAMEN);
+            SearchWordCheckerData search_word_checker_data = new SearchWordCheckerData(company_no, RamenProductType.RAMEN);
             // With an empty prefix the key is just the kind word, for example "cup" maps to
             // company 0 with CUP_RAMEN.
-            AddSearchCheckerData(MakeSearchWord( sb, "", "袋麺"), search_worc_checker_data);
-            AddSearchCheckerData(MakeSearchWord( sb, "", "bag"), search_worc_checker_data);
-            AddSearchCheckerData(MakeSearchWord( sb, "", "bag ramen"), search_worc_checker_data);
-            AddSearchCheckerData(MakeSearchWord( sb, "", "bagged ramen"), search_worc_checker_data);
+            AddSearchCheckerData(MakeSearchWord( sb, "", "袋麺"), search_word_checker_data);
+            AddSearchCheckerData(MakeSearchWord( sb, "", "bag"), search_word_checker_data);
+            AddSearchCheckerData(MakeSearchWord( sb, "", "bag ramen"), search_word_checker_data);
+            AddSearchCheckerData(MakeSearchWord( sb, "", "bagged ramen"), search_word_checker_data);
 
-            search_worc_checker_data = new SearchWordCheckerData(company_no, RamenProductType.CUP_RAMEN);
-            AddSearchCheckerData(MakeSearchWord( sb, "", "カップラーメン"), search_worc_checker_data);
-            AddSearchCheckerData(MakeSearchWord( sb, "", "カップ"), search_worc_checker_data);
-            AddSearchCheckerData(MakeSearchWord( sb, "", "bowl"), search_worc_checker_data);
-            AddSearchCheckerData(MakeSearchWord( sb, "", "cup"), search_worc_checker_data);
-            AddSearchCheckerData(MakeSearchWord( sb, "", "cup ramen"), search_worc_checker_data);
+            search_word_checker_data = new SearchWordCheckerData(company_no, RamenProductType.CUP_RAMEN);
+            AddSearchCheckerData(MakeSearchWord( sb, "", "カップラーメン"), search_word_checker_data);
+            AddSearchCheckerData(MakeSearchWord( sb, "", "カップ"), search_word_checker_data);
+            AddSearchCheckerData(MakeSearchWord( sb, "", "bowl"), search_word_checker_data);
+            AddSearchCheckerData(MakeSearchWord( sb, "", "cup"), search_word_checker_data);
+            AddSearchCheckerData(MakeSearchWord( sb, "", "cup ramen"), search_word_checker_data);
         }
 
         /// <summary>
@@ -153,40 +153,40 @@ namespace FenroTro.AppContents.ViewModel
             string company_name_sub = company_name.ToLower();
 
             // The bare company name carries NONE, so it filters by maker only.
-            SearchWordCheckerData search_worc_checker_data = new SearchWordCheckerData(company_no, RamenProductType.NONE);
+            SearchWordCheckerData search_word_checker_data = new SearchWordCheckerData(company_no, RamenProductType.NONE);
 
-            AddSearchCheckerData(company_name_sub, search_worc_checker_data);
+            AddSearchCheckerData(company_name_sub, search_word_checker_data);
             // Each suffix is registered both joined and space-separated. For a name "abc" this
             // gives "abcramen" and "abc ramen", because lookup is exact.
-            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, "ラーメン"), search_worc_checker_data);
-            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, " ラーメン"), search_worc_checker_data);
-            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, "ramen"), search_worc_checker_data);
-            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, " ramen"), search_worc_checker_data);
+            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, "ラーメン"), search_word_checker_data);
+            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, " ラーメン"), search_word_checker_data);
+            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, "ramen"), search_word_checker_data);
+            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, " ramen"), search_word_checker_data);
 
-            search_worc_checker_data = new SearchWordCheckerData(company_no, RamenProductType.CUP_RAMEN);
+            search_word_checker_data = new SearchWordCheckerData(company_no, RamenProductType.CUP_RAMEN);
             // The longer "カップラーメン" and the shorter "カップ" are separate keys. A partial word such as
             // "カップラ" matches neither.
-            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, "カップラーメン"), search_worc_checker_data);
-            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, " カップラーメン"), search_worc_checker_data);
-            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, "カップ"), search_worc_checker_data);
-            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, " カップ"), search_worc_checker_data);
-            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, "cup"), search_worc_checker_data);
-            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, " cup"), search_worc_checker_data);
-            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, "cup ramen"), search_worc_checker_data);
-            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, " cup ramen"), search_worc_checker_data);
-            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, "bowl"), search_worc_checker_data);
-            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, " bowl"), search_worc_checker_data);
+            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, "カップラーメン"), search_word_checker_data);
+            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, " カップラーメン"), search_word_checker_data);
+            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, "カップ"), search_word_checker_data);
+            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, " カップ"), search_word_checker_data);
+            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, "cup"), search_word_checker_data);
+            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, " cup"), search_word_checker_data);
+            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, "cup ramen"), search_word_checker_data);
+            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, " cup ramen"), search_word_checker_data);
+            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, "bowl"), search_word_checker_data);
+            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, " bowl"), search_word_checker_data);
 
-            search_worc_checker_data = new SearchWordCheckerData(company_no, RamenProductType.RAMEN);
-            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, "袋麺"), search_worc_checker_data);
-            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, " 袋麺"), search_worc_checker_data);
-            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, "袋"), search_worc_checker_data);
-            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, " 袋"), search_worc_checker_data);
+            search_word_checker_data = new SearchWordCheckerData(company_no, RamenProductType.RAMEN);
+            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, "袋麺"), search_word_checker_data);
+            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, " 袋麺"), search_word_checker_data);
+            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, "袋"), search_word_checker_data);
+            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, " 袋"), search_word_checker_data);
             // The English bag words exist only in their spaced forms, so "abcbag" is not a key
             // while "abc bag" is.
-            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, " bag"), search_worc_checker_data);
-            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, " bag ramen"), search_worc_checker_data);
-            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, " bagged ramen"), search_worc_checker_data);
+            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, " bag"), search_word_checker_data);
+            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, " bag ramen"), search_word_checker_data);
+            AddSearchCheckerData( MakeSearchWord( sb, company_name_sub, " bagged ramen"), search_word_checker_data);
         }
 
         /// <summary>
@@ -334,7 +334,7 @@ namespace FenroTro.AppContents.ViewModel
             // ナビゲーション前後に処理を記載する
 
             //前ページへ戻る
-            await UISys.Get.NaviateBackAsync();
+            await UISys.Get.NavigateBackAsync();
 
             Is_busy = false;
         }
@@ -562,7 +562,7 @@ namespace FenroTro.AppContents.ViewModel
                 return;
 
             var popup_data = new PopupMSGData( ClientDB.GetText("TXT_ID_M_REQUEST_REWARD_AD"),
-                                                                    PoupMSGType.BUTTON_TWO,
+                                                                    PopupMSGType.BUTTON_TWO,
                                                                     (param) => {
                                                                         // A value of 1 is taken as the "see ad" button, and
                                                                         // only then is the rewarded ad shown.
@@ -592,7 +592,7 @@ namespace FenroTro.AppContents.ViewModel
 
         public void CheckAndShowRewardedAdInAdMob()
         {
-            // The count is not increased here. It goes up only in RecieveRewardInRewardAD, when
+            // The count is not increased here. It goes up only in ReceiveRewardInRewardAD, when
             // the reward arrives.
             if (1 <= Ad_view_count)
                 return;
@@ -600,7 +600,7 @@ namespace FenroTro.AppContents.ViewModel
             Util.ShowRewardedAdByAdMob();
         }
 
-        public void RecieveRewardInRewardAD()
+        public void ReceiveRewardInRewardAD()
         {
             // The reward is counted at most once, which also blocks further interstitial and
             // rewarded ads until a reset.

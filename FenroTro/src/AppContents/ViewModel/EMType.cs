@@ -1,6 +1,6 @@
 namespace FenroTro.AppContents.ViewModel
 {
-    public enum PoupMSGType {
+    public enum PopupMSGType {
         BUTTON_ONE = 0,
         BUTTON_TWO = 1,
     }

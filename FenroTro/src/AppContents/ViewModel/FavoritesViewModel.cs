@@ -458,7 +458,7 @@ namespace FenroTro.AppContents.ViewModel {
 
     #region Other
     private Dictionary<uint, RamenModelInFavorites> _dic_ramen = new Dictionary<uint, RamenModelInFavorites>();
-    private PagingDataChecker _paging_data_checker = new PagingDataChecker(ScorllUIType.LIST_VIEW, PagingDataSourceType.LOCAL);
+    private PagingDataChecker _paging_data_checker = new PagingDataChecker(ScrollUIType.LIST_VIEW, PagingDataSourceType.LOCAL);
 
     private bool _is_visible_favorites_ramen_list;
     private ObservableCollection<RamenModelInFavorites> _list_favorites_ramen;

@@ -58,7 +58,7 @@ namespace FenroTro.AppContents.ViewModel
 		/// </summary>
 		private IEnumerable<System.Xml.Linq.XElement> _result_query;
 
-		private PagingDataChecker _paging_data_checker = new PagingDataChecker(ScorllUIType.LIST_VIEW, PagingDataSourceType.LOCAL);
+		private PagingDataChecker _paging_data_checker = new PagingDataChecker(ScrollUIType.LIST_VIEW, PagingDataSourceType.LOCAL);
 		public PagingDataChecker Paging_data_checker { get { return _paging_data_checker; } }
 
 		#endregion
@@ -127,13 +127,13 @@ namespace FenroTro.AppContents.ViewModel
 
 		public override Task<bool> OnViewDisappearingAsync(VisualElement view)
 		{
-			Task<bool> task_on_vew_disappearing_async = base.OnViewDisappearingAsync(view);
-			if (task_on_vew_disappearing_async.Result == false)
+			Task<bool> task_on_view_disappearing_async = base.OnViewDisappearingAsync(view);
+			if (task_on_view_disappearing_async.Result == false)
 			{
-				return task_on_vew_disappearing_async;
+				return task_on_view_disappearing_async;
 			}
 
-			return task_on_vew_disappearing_async;
+			return task_on_view_disappearing_async;
 		}
 		#endregion
 
@@ -210,7 +210,7 @@ namespace FenroTro.AppContents.ViewModel
 			ServerCommunicatorSys.Get.Request(1303, null);
 		}
 
-		private void ProcessSeverResGetGamesRMDByFavoriteGenre(ResultResFromServer result)
+		private void ProcessServerResGetGamesRMDByFavoriteGenre(ResultResFromServer result)
 		{
 			Is_busy = true;
 
@@ -508,7 +508,7 @@ namespace FenroTro.AppContents.ViewModel
 		{
 			if (_result_query == null)
 			{
-				_result_query = GetReusltQueryInCDBData();
+				_result_query = GetResultQueryInCDBData();
 			}
 
 			if (_result_query.IsNullorEmpty())
@@ -560,7 +560,7 @@ namespace FenroTro.AppContents.ViewModel
 			_paging_data_checker.CheckAndSetPagingData(true, page_no, List_ramen.Count);
 		}
 
-		private IEnumerable<System.Xml.Linq.XElement> GetReusltQueryInCDBData()
+		private IEnumerable<System.Xml.Linq.XElement> GetResultQueryInCDBData()
 		{
 			IEnumerable<System.Xml.Linq.XElement> result_query = null;
 
@@ -597,7 +597,7 @@ namespace FenroTro.AppContents.ViewModel
 			_paging_data_checker.Init();
 		}
 
-		private Task<bool> ShowPopupGameRating(uint game_no, string icon_url, string game_name, string compnay_name)
+		private Task<bool> ShowPopupGameRating(uint game_no, string icon_url, string game_name, string company_name)
 		{
 			var rating_data = Util.GetMyGameRating(game_no);
 

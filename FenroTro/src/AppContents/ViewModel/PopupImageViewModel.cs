@@ -34,9 +34,9 @@ namespace FenroTro.AppContents.ViewModel
 
 		public Action<int> Func_call_back { get; private set; } = null;
 
-		public PoupMSGType Popup_type { get; private set; } = PoupMSGType.BUTTON_ONE;
+		public PopupMSGType Popup_type { get; private set; } = PopupMSGType.BUTTON_ONE;
 
-		public PopupImageData(uint ramen_no, PoupMSGType popup_type, Action<int> func_call_back = null)
+		public PopupImageData(uint ramen_no, PopupMSGType popup_type, Action<int> func_call_back = null)
 		{
 			Ramen_no = ramen_no;
 			Popup_type = popup_type;
@@ -179,7 +179,7 @@ namespace FenroTro.AppContents.ViewModel
 
 		private Action<int> _func_call_back_by_button;
 
-		private PoupMSGType _poup_type = PoupMSGType.BUTTON_ONE;
+		private PopupMSGType _popup_type = PopupMSGType.BUTTON_ONE;
 
 		private bool _is_visible_two_btn;
 		public bool Is_visible_two_btn
@@ -201,14 +201,14 @@ namespace FenroTro.AppContents.ViewModel
 
 			// Payloads that are not PopupImageData leave the defaults from Init in place.
 			if ((navigation_data as PopupImageData) != null)
-				SetPoupData(navigation_data as PopupImageData);
+				SetPopupData(navigation_data as PopupImageData);
 
 			return base.InitializeAsync(navigation_data);
 		}
 
 		private void Init()
 		{
-			SetPopupType(PoupMSGType.BUTTON_ONE);
+			SetPopupType(PopupMSGType.BUTTON_ONE);
 			_func_call_back_by_button = null;
 
 			Title = "";
@@ -251,7 +251,7 @@ namespace FenroTro.AppContents.ViewModel
 		/// </summary>
 		private Task ConfirmAsync()
 		{
-			var retval = UISys.Get.ReomvePopupAync(this);
+			var retval = UISys.Get.RemovePopupAsync(this);
 			_func_call_back_by_button?.Invoke(1);
 
 			return retval;
@@ -263,7 +263,7 @@ namespace FenroTro.AppContents.ViewModel
 		/// </summary>
 		private Task CancelAsync()
 		{
-			var retval = UISys.Get.ReomvePopupAync(this);
+			var retval = UISys.Get.RemovePopupAsync(this);
 			_func_call_back_by_button?.Invoke(2);
 
 			return retval;
@@ -273,7 +273,7 @@ namespace FenroTro.AppContents.ViewModel
 		/// Empty fields in the payload keep the defaults from Init, such as the confirm and cancel
 		/// captions. Desc visibility follows whatever value results.
 		/// </summary>
-		private void SetPoupData(PopupImageData popup_img_data)
+		private void SetPopupData(PopupImageData popup_img_data)
 		{
 			SetPopupType(popup_img_data.Popup_type);
 			_func_call_back_by_button = popup_img_data.Func_call_back;
@@ -296,10 +296,10 @@ namespace FenroTro.AppContents.ViewModel
 				Name_button2 = popup_img_data.Name_button2;
 		}
 
-		private void SetPopupType(PoupMSGType popup_type)
+		private void SetPopupType(PopupMSGType popup_type)
 		{
-			Is_visible_two_btn = popup_type == PoupMSGType.BUTTON_TWO;
-			_poup_type = popup_type;
+			Is_visible_two_btn = popup_type == PopupMSGType.BUTTON_TWO;
+			_popup_type = popup_type;
 		}
 	}
 }

@@ -24,7 +24,7 @@ namespace FenroTro.AppContents.ViewModel
 
 		public Action<int> Func_call_back { get; private set; } = null;
 
-		public PoupMSGType Popup_type { get; private set; } = PoupMSGType.BUTTON_ONE;
+		public PopupMSGType Popup_type { get; private set; } = PopupMSGType.BUTTON_ONE;
 
 		public int View_time { get; private set; } = 0;
 
@@ -33,7 +33,7 @@ namespace FenroTro.AppContents.ViewModel
 		/// Empty button names are passed through as they are. How they are handled is left to the
 		/// consumer.
 		/// </summary>
-		public PopupMSGData(string desc, PoupMSGType popup_type, Action<int> func_call_back = null, int view_time = 0, string button1_name = "", string button2_name = "")
+		public PopupMSGData(string desc, PopupMSGType popup_type, Action<int> func_call_back = null, int view_time = 0, string button1_name = "", string button2_name = "")
 		{
 			Desc = desc;
 			Popup_type = popup_type;

@@ -93,7 +93,7 @@ namespace FenroTro.AppContents.ViewModel
 
         private Action<int> _func_call_back_by_button = null; //Actionのパラメタはボタン種類
 
-        private PoupMSGType _poup_type;
+        private PopupMSGType _popup_type;
 
         private bool _is_visible_two_btn = false;
         public bool Is_visible_two_btn
@@ -148,7 +148,7 @@ namespace FenroTro.AppContents.ViewModel
                 return base.InitializeAsync(navigation_data);
             }
 
-            SetPoupData(popup_msg_data);
+            SetPopupData(popup_msg_data);
 
             return base.InitializeAsync(navigation_data);
         }
@@ -157,7 +157,7 @@ namespace FenroTro.AppContents.ViewModel
         {
             // Defaults: one button, a notification title, and confirm and cancel labels. Only the
             // non-empty fields of PopupMSGData replace them.
-            SetPopupType(PoupMSGType.BUTTON_ONE);
+            SetPopupType(PopupMSGType.BUTTON_ONE);
 
             _func_call_back_by_button = null;
 
@@ -182,7 +182,7 @@ namespace FenroTro.AppContents.ViewModel
                 // Show the starting value before the first tick, because the first update comes
                 // one second later. With View_time 3 the popup shows 3, then 2, then 1, and closes
                 // on the third tick.
-                SetRemaindTimeUI(_popup_view_time);
+                SetRemainTimeUI(_popup_view_time);
                 _view_timer.SetAndStartTimerBySecond(_callback_time_second,CallBackViewTimer, true);//_viewではタイマーストップしないようにrepeat=ture
             }
 
@@ -207,7 +207,7 @@ namespace FenroTro.AppContents.ViewModel
 
         private async Task ConfirmAsync()
         {
-            await UISys.Get.ReomvePopupAync(this, true);
+            await UISys.Get.RemovePopupAsync(this, true);
 
             //ポップアップの除去が終わった後でFuncを呼ばないと、サウンドが再生できない
             _func_call_back_by_button?.Invoke(1);
@@ -215,12 +215,12 @@ namespace FenroTro.AppContents.ViewModel
 
         private async Task CancelAsync()
         {
-            await UISys.Get.ReomvePopupAync(this, true);
+            await UISys.Get.RemovePopupAsync(this, true);
 
             _func_call_back_by_button?.Invoke(2);
         }
 
-        private void SetPoupData(PopupMSGData popup_msg_data)
+        private void SetPopupData(PopupMSGData popup_msg_data)
         {
             SetPopupType(popup_msg_data.Popup_type);
             _func_call_back_by_button = popup_msg_data.Func_call_back;
@@ -240,15 +240,15 @@ namespace FenroTro.AppContents.ViewModel
         }
 
 
-        private void SetPopupType(PoupMSGType popup_type)
+        private void SetPopupType(PopupMSGType popup_type)
         {
             // The second button is shown only for BUTTON_TWO; any other type shows one button.
-            Is_visible_two_btn = (popup_type == PoupMSGType.BUTTON_TWO);
+            Is_visible_two_btn = (popup_type == PopupMSGType.BUTTON_TWO);
 
-            _poup_type = popup_type;
+            _popup_type = popup_type;
         }
 
-        private void SetRemaindTimeUI(int time_second)
+        private void SetRemainTimeUI(int time_second)
         {
             Sub_desc = ClientDB.GetTextFormat("TXT_ID_F_CLOSE_AFTER_TIME", _popup_view_time);
         }
@@ -260,28 +260,28 @@ namespace FenroTro.AppContents.ViewModel
 
             if (_popup_view_time > 0)
             {
-                SetRemaindTimeUI(_popup_view_time);
+                SetRemainTimeUI(_popup_view_time);
             }
             else
             {
                 // Clamp to zero so the remaining-time text never shows a negative number.
                 _popup_view_time = 0;
-                SetRemaindTimeUI(_popup_view_time);
+                SetRemainTimeUI(_popup_view_time);
                 // Stop before closing so a later tick cannot close the popup or invoke the
                 // callback a second time.
                 _view_timer.Stop();
 
                 // When time runs out, a one-button popup acts as if confirmed (callback 1) and a
                 // two-button popup as if cancelled (callback 2). Other types close nothing.
-                switch (_poup_type)
+                switch (_popup_type)
                 {
-                    case PoupMSGType.BUTTON_ONE:
+                    case PopupMSGType.BUTTON_ONE:
                         {
                             ConfirmAsync();
                             break;
 
                         }
-                    case PoupMSGType.BUTTON_TWO:
+                    case PopupMSGType.BUTTON_TWO:
                         {
                             CancelAsync();
                             break;

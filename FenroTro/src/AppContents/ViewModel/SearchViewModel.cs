@@ -24,7 +24,7 @@ namespace FenroTro.AppContents.ViewModel
         /// <summary>
         /// Also the number of local-data slots, recent_search_word1 to recent_search_word5.
         /// </summary>
-        private const int MAX_RECENT_SERACH_WORD_COUNT = 5;
+        private const int MAX_RECENT_SEARCH_WORD_COUNT = 5;
         private SearchViewUIMode _ui_mode;
         private string _input_search_ramen = null;
         private ValidatableBindableObject<string> _vbobj_search_ramen_name = null;
@@ -50,7 +50,7 @@ namespace FenroTro.AppContents.ViewModel
         private bool _is_visible_auto_complete_list = false;
 
         //PagingDataInList
-        private PagingDataChecker _paging_data_checker = new PagingDataChecker(ScorllUIType.LIST_VIEW, PagingDataSourceType.LOCAL);
+        private PagingDataChecker _paging_data_checker = new PagingDataChecker(ScrollUIType.LIST_VIEW, PagingDataSourceType.LOCAL);
         /// <summary>
         /// Cached deferred query for the current search; null means it must be rebuilt.
         /// </summary>
@@ -350,7 +350,7 @@ namespace FenroTro.AppContents.ViewModel
             }
 
             AddMCSubscribeCMDData(ClassCmdID.RESULT_SCAN_BARCODE,
-                ProcessCmdResultSacnBarcode, type);
+                ProcessCmdResultScanBarcode, type);
         }
 
         /// <summary>
@@ -399,7 +399,7 @@ namespace FenroTro.AppContents.ViewModel
         /// <summary>
         /// A scan result is searched right away, even if the page is busy.
         /// </summary>
-        private void ProcessCmdResultSacnBarcode(object obj_text_barcode)
+        private void ProcessCmdResultScanBarcode(object obj_text_barcode)
         {
             var str_barcode = obj_text_barcode as string;
             if(str_barcode == null)
@@ -509,7 +509,7 @@ namespace FenroTro.AppContents.ViewModel
             Is_busy = true;
 
             SetFocusRamenSearchBarUI(false);
-            var is_enable_scan = await Util.TryCheckAndRequestPermissonCamera();
+            var is_enable_scan = await Util.TryCheckAndRequestPermissionCamera();
             if (is_enable_scan == false)
             {
                 Is_busy = false;
@@ -896,7 +896,7 @@ namespace FenroTro.AppContents.ViewModel
                         Is_visible_search_ramen_result = false;
                         Is_visible_search_word_list = true;
                         Is_visible_auto_complete_list = false;
-                        SetSearchViewDeafultUI();
+                        SetSearchViewDefaultUI();
                     }
                     break;
                 case SearchViewUIMode.BEFORE_ENTERING_SEARCH_WORD:
@@ -906,7 +906,7 @@ namespace FenroTro.AppContents.ViewModel
                         Is_visible_search_word_list = true;
                         Is_visible_auto_complete_list = false;
                         InitAutoCompleteListUI();
-                        SetSearchViewDeafultUI();
+                        SetSearchViewDefaultUI();
                     }
                     break;
                 case SearchViewUIMode.ENTERING_SEARCH_WORD:
@@ -940,7 +940,7 @@ namespace FenroTro.AppContents.ViewModel
         /// Recent words are read from local data only once, while the list is still null; the
         /// popular words are refilled whenever the list is empty.
         /// </summary>
-        private void SetSearchViewDeafultUI()
+        private void SetSearchViewDefaultUI()
         {
             if (Recent_search_word_list == null)
             {
@@ -979,7 +979,7 @@ namespace FenroTro.AppContents.ViewModel
         }
 
         /// <summary>
-        /// Keeps at most MAX_RECENT_SERACH_WORD_COUNT words, newest first. An existing word moves
+        /// Keeps at most MAX_RECENT_SEARCH_WORD_COUNT words, newest first. An existing word moves
         /// to the front; a new one drops the oldest when full, e.g. 5 words plus "UFO" drops the
         /// fifth and inserts "UFO" at 0. The match is case-sensitive.
         /// </summary>
@@ -1003,7 +1003,7 @@ namespace FenroTro.AppContents.ViewModel
             else
             {
                 int data_count = Recent_search_word_list.Count;
-                if (MAX_RECENT_SERACH_WORD_COUNT <= data_count)
+                if (MAX_RECENT_SEARCH_WORD_COUNT <= data_count)
                 {
                     Recent_search_word_list.RemoveAt(data_count - 1);
                 }
@@ -1082,7 +1082,7 @@ namespace FenroTro.AppContents.ViewModel
             }
 
             str_word = str_word.Trim();
-            IEnumerable<XElement> result_query = GetReusltQueryInCDBData(str_word);
+            IEnumerable<XElement> result_query = GetResultQueryInCDBData(str_word);
             if (result_query.IsNullorEmpty())
             {
                 return;
@@ -1141,10 +1141,10 @@ namespace FenroTro.AppContents.ViewModel
                 switch (_search_word_type)
                 {
                     case SearchWordType.TEXT_WORD:
-                        _result_query = GetReusltQueryInCDBData(_vbobj_search_ramen_name.Value);
+                        _result_query = GetResultQueryInCDBData(_vbobj_search_ramen_name.Value);
                         break;
                     case SearchWordType.BARCODE:
-                        _result_query = GetReusltQueryInCDBDataByBarcode(_vbobj_search_ramen_barcode.Value);
+                        _result_query = GetResultQueryInCDBDataByBarcode(_vbobj_search_ramen_barcode.Value);
                         break;
                 }
             }
@@ -1162,7 +1162,7 @@ namespace FenroTro.AppContents.ViewModel
             // Captured before rows are added, so the "no result" panel is shown only when this
             // page was the first and it added nothing. It stays false when the list is null, which
             // is the case on a fresh search.
-            var is_first_result_emnpty = (List_search_ramen != null && List_search_ramen.IsNullorEmpty());
+            var is_first_result_empty = (List_search_ramen != null && List_search_ramen.IsNullorEmpty());
             // An empty page past the end still updates the paging checker with the current count,
             // so scrolling stops asking for more pages.
             if (result_query_data.IsNullorEmpty())
@@ -1170,7 +1170,7 @@ namespace FenroTro.AppContents.ViewModel
                 int ramen_count = List_search_ramen != null ? List_search_ramen.Count : 0;
                 _paging_data_checker.CheckAndSetPagingData(true, page_no,
                     ramen_count);
-                SetNoneResultSearchUI(is_first_result_emnpty, _search_word_type);
+                SetNoneResultSearchUI(is_first_result_empty, _search_word_type);
                 return;
             }
 
@@ -1194,9 +1194,9 @@ namespace FenroTro.AppContents.ViewModel
             }
             _paging_data_checker.CheckAndSetPagingData(true, page_no,
                 List_search_ramen.Count);
-            SetNoneResultSearchUI(is_first_result_emnpty, _search_word_type);
+            SetNoneResultSearchUI(is_first_result_empty, _search_word_type);
         }
-        private IEnumerable<XElement> GetReusltQueryInCDBData(string search_word)
+        private IEnumerable<XElement> GetResultQueryInCDBData(string search_word)
         {
             if (search_word.IsNullorEmpty())
             {
@@ -1232,9 +1232,9 @@ namespace FenroTro.AppContents.ViewModel
             // A known company (and optionally product type) filters by those fields instead of by
             // name, so a brand word lists every product of that brand even if the name does not
             // contain it.
-            if (0 < checker_data.Compnay_no)
+            if (0 < checker_data.Company_no)
             {
-                var target_company_no = checker_data.Compnay_no;
+                var target_company_no = checker_data.Company_no;
                 if (0 < checker_data.Product_type)
                 {
                     var target_product_type = (uint)checker_data.Product_type;
@@ -1270,7 +1270,7 @@ namespace FenroTro.AppContents.ViewModel
                            int.Parse(rd.Attribute("no").Value)
                    select rd;
         }
-        private IEnumerable<XElement> GetReusltQueryInCDBDataByBarcode(string str_barcode)
+        private IEnumerable<XElement> GetResultQueryInCDBDataByBarcode(string str_barcode)
         {
             if (str_barcode.IsNullorEmpty())
             {
@@ -1342,7 +1342,7 @@ namespace FenroTro.AppContents.ViewModel
         private List<string> GetRecentSearchWordListInLocalData()
         {
             List<string> local_data_list = new List<string>();
-            for(int i=1; i<= MAX_RECENT_SERACH_WORD_COUNT; ++i)
+            for(int i=1; i<= MAX_RECENT_SEARCH_WORD_COUNT; ++i)
             {
                 string str_local_data_tag = "recent_search_word" + i.ToString();
                 string str_local_data = UserLocalData.Get.GetMyUserData<string>(str_local_data_tag, "");
@@ -1359,7 +1359,7 @@ namespace FenroTro.AppContents.ViewModel
         /// </summary>
         private void DelRecentSearchWordListInLocalData()
         {
-            for (int i = 1; i <= MAX_RECENT_SERACH_WORD_COUNT; ++i)
+            for (int i = 1; i <= MAX_RECENT_SEARCH_WORD_COUNT; ++i)
             {
                 string str_local_data_tag = "recent_search_word" + i.ToString();
                 UserLocalData.Get.DelMyUserData(str_local_data_tag, false);

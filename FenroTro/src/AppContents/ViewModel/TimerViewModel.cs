@@ -44,7 +44,7 @@ namespace FenroTro.AppContents.ViewModel
 
         private int _total_cooking_time = 180;
         private string _str_format_cooking_time_remaining = "{0:D2}:{1:D2}.{2:D2}";
-        private readonly TimeSpan _cooking_time_interval_sapn = TimeSpan.FromSeconds(0.025); // 25ms
+        private readonly TimeSpan _cooking_time_interval_span = TimeSpan.FromSeconds(0.025); // 25ms
         private TimeSpan _cooking_time_span;
         private TimeSpan _last_updated_time_span = TimeSpan.Zero;
 
@@ -80,7 +80,7 @@ namespace FenroTro.AppContents.ViewModel
             InitRamenTimerViewUI();
             // The timer is only configured here; it does not tick until SetTimerViewUI(START)
             // calls Start.
-            _cooking_timer.SetTimer(_cooking_time_interval_sapn, CallBackCookingTimer, true);
+            _cooking_timer.SetTimer(_cooking_time_interval_span, CallBackCookingTimer, true);
             Ad_mob_unit_id = AppLogic.Common.Util.GetBannerIdInAD();
         }
 
@@ -142,7 +142,7 @@ namespace FenroTro.AppContents.ViewModel
             {
             case MCSubscribeType.STATIC:
                 AddMCSubscribeCMDData(ClassCmdID.NOTIFY_APP_STATE, ProcessCmdNotifyAppState, MCSubscribeType.STATIC);
-                AddMCSubscribeCMDData(ClassCmdID.RECIEVE_REWARD_IN_REWARDED_AD, ProcessCmdRecieveRewardInRewardedAD, MCSubscribeType.STATIC);
+                AddMCSubscribeCMDData(ClassCmdID.RECEIVE_REWARD_IN_REWARDED_AD, ProcessCmdReceiveRewardInRewardedAD, MCSubscribeType.STATIC);
                 AddMCSubscribeCMDData(ClassCmdID.SHOW_COMPLETE_COOKING_POPUP, ProcessCmdCompleteCookingPopup, MCSubscribeType.STATIC);
                 break;
             case MCSubscribeType.DYNAMIC:
@@ -209,7 +209,7 @@ namespace FenroTro.AppContents.ViewModel
             return;
         }
         
-        private void ProcessCmdRecieveRewardInRewardedAD(object obj_reward_data)
+        private void ProcessCmdReceiveRewardInRewardedAD(object obj_reward_data)
         {
             var reward_data = obj_reward_data as AdmobUserEarnedRewardData;
 
@@ -221,7 +221,7 @@ namespace FenroTro.AppContents.ViewModel
             case TimerViewUIMode.FINISH: 
                 // Rewards with an amount of zero or less, or with no type, are ignored.
                 if((reward_data.Reward_amount < 1) || reward_data.Reward_type.IsNullorEmpty()) { return; }
-                _ad_view_checker.RecieveRewardInRewardAD();
+                _ad_view_checker.ReceiveRewardInRewardAD();
                 break;
             }
 
@@ -230,7 +230,7 @@ namespace FenroTro.AppContents.ViewModel
 
         private void ProcessCmdCompleteCookingPopup(object obj_data)
         {
-            var complete_cooking_ramen_data = obj_data as ComeleteCookingRamenData;
+            var complete_cooking_ramen_data = obj_data as CompleteCookingRamenData;
 
             // Messages meant for another ramen are ignored, so only the matching timer page
             // reacts.
@@ -287,14 +287,14 @@ namespace FenroTro.AppContents.ViewModel
                     {
                         _cooking_timer.Stop();
                         // This navigation is not awaited inside the callback.
-                        UISys.Get.NaviateBackAsync();                      
+                        UISys.Get.NavigateBackAsync();                      
                     }
                 });
             }
             else
             {
                 _cooking_timer.Stop();
-                await  UISys.Get.NaviateBackAsync();
+                await  UISys.Get.NavigateBackAsync();
             }
 
             Is_busy = false;                
@@ -652,7 +652,7 @@ namespace FenroTro.AppContents.ViewModel
 
             // Ticks less than 25 ms apart are skipped and their time is counted in the next
             // difference, so no time is lost.
-            if (between_time_span < _cooking_time_interval_sapn)
+            if (between_time_span < _cooking_time_interval_span)
             {
                 return;
             }

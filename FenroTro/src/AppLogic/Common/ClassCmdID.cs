@@ -18,7 +18,7 @@ namespace FenroTro.AppLogic.Common
 
         public const int DEL_MY_ALL_FAVORITE_RAMEN = 1002;
 
-        public const int RECIEVE_REWARD_IN_REWARDED_AD = 1003;
+        public const int RECEIVE_REWARD_IN_REWARDED_AD = 1003;
 
         public const int SHOW_COMPLETE_COOKING_POPUP = 1004;
 

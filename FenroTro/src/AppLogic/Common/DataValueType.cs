@@ -74,10 +74,7 @@ namespace FenroTro.AppLogic.Common
     {
         // 서버 API 파라메터 카테고리 문자열.
         public const string TYPE_STR_COMMON = "common";
-        /// <summary>
-        /// The TEMP_USER_DATA constant has the value "user_data", without the "temp" prefix.
-        /// </summary>
         public const string TYPE_STR_TEMP_COMMON = "temp_common";
-        public const string TYPE_STR_TEMP_USER_DATA = "user_data";
+        public const string TYPE_STR_USER_DATA = "user_data";
     }
 }

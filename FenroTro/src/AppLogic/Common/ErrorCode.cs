@@ -23,11 +23,8 @@ namespace FenroTro.AppLogic.Common
         //*********************************
         public const int SUCCESS_FROM_SERVER                    = (int)0;
 
-        /// <summary>
-        /// The constant names spell CDOE; only the names are affected, not the values.
-        /// </summary>
-        public const int BASE_CDOE_INIT_CLIENT                  = (int)10000;
-        public const int BASE_CDOE_RUN_CLIENT                   = (int)20000;
+        public const int BASE_CODE_INIT_CLIENT                  = (int)10000;
+        public const int BASE_CODE_RUN_CLIENT                   = (int)20000;
         public const int BASE_CODE_SYSTEM                       = (int)30000;   // (클라이언트 -> 서버 전송 / 서버 -> 클라이언트 전송) 시스템.
         public const int BASE_CODE_SERVER                       = (int)40000;   // (클라이언트 -> 서버 전송 / 서버 -> 클라이언트 전송) 서버.
 

@@ -60,11 +60,11 @@ namespace FenroTro.AppLogic.Common
 		/// <summary>
 		/// Unsigned, so comparisons against signed counts need a cast.
 		/// </summary>
-		public const uint MIN_RMD_GAME_RAING_COUNT = 15;                    // -- 별 게임 수가 최소한 이수량보다 크면, 추천 스탭 2 -- 예측 평가 순으로 추천 가능함
+		public const uint MIN_RMD_GAME_RATING_COUNT = 15;                    // -- 별 게임 수가 최소한 이수량보다 크면, 추천 스탭 2 -- 예측 평가 순으로 추천 가능함
         public const int NOT_REFRESH_DATA = 1;
         public const int REFRESH_DATA = 2;
 
-        public const uint MIN_RAMEN_RAING_COUNT_TO_FIND_SIMILAR_USER = 15;
+        public const uint MIN_RAMEN_RATING_COUNT_TO_FIND_SIMILAR_USER = 15;
         public const int USER_RMD_STEP_FAVORITE_GENRE = 1;  // 게임 특징 기반
         public const int USER_RMD_STEP_PREDICTED_RATING = 2;  // 예측 평가 높은 순
         public const int USER_RMD_STEP_PERSONALIZE  = 3;   // 비슷한 취향

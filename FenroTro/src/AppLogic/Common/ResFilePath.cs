@@ -17,7 +17,7 @@ namespace FenroTro.AppLogic.Common
         public const string EMBEDDED_FILE_PATH_USER_DATA_SCHEMA = "data.user_data_schema";
         public const string EMBEDDED_FILE_PATH_DATA_TABLE_ROOT = "cdb.";
         public const string EMBEDDED_FILE_PATH_TABLE_LIST = "cdb.cdb_list";
-        public const string EMBEDDED_FILE_PATH_FROBIDDEN_WORD_CSV = "forbidden_word.csv";
+        public const string EMBEDDED_FILE_PATH_FORBIDDEN_WORD_CSV = "forbidden_word.csv";
         public const string EMBEDDED_FILE_PATH_AUDIO_ROOT = "sound.";
         public const string EMBEDDED_FILE_PATH_AUDIO_ALARM_1 = "audio_alarm_1.mp3";
 

@@ -204,7 +204,7 @@ namespace FenroTro.AppLogic.Common
             return EmptyData.EMPTY_RECORD;
         }
 
-        public Record GetRecordByColumDataValue(string column_name, object obj_column_value)
+        public Record GetRecordByColumnDataValue(string column_name, object obj_column_value)
         {
             if (column_name.IsNullorEmpty() || null == obj_column_value)
             {

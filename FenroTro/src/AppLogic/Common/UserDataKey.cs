@@ -13,7 +13,7 @@ namespace FenroTro.AppLogic.Common
 		public const string TB_USER_COL_NICK_NAME = "nickname";
 		public const string TB_USER_COL_BIRTH_DATE = "birth_date";
 		public const string TB_USER_COL_INTRODUCE = "introduce";
-		public const string TB_USER_COL_URL_PRFILE_IMG = "url_profile_img";
+		public const string TB_USER_COL_URL_PROFILE_IMG = "url_profile_img";
 		public const string TB_USER_COL_REGIST_DATE = "regist_date";
 		public const string TB_USER_COL_RATING_CNT = "rating_cnt";
 		public const string TB_USER_COL_INTEREST_CNT = "interest_cnt";
@@ -92,13 +92,9 @@ namespace FenroTro.AppLogic.Common
 
 		public const int ID_TB_GAME_RATING = 1202;
 		public const string TB_GAME_RATING = "tb_game_rating";
-		/// <summary>
-		/// The RATTING spelling is in the constant names only; the string values are spelled
-		/// normally.
-		/// </summary>
-		public const string TB_GAME_RATTING_COL_GAME_NO = "game_no";
-		public const string TB_GAME_RATTING_COL_RATING = "rating";
-		public const string TB_GAME_RATTING_COL_CNT = "cnt";
+		public const string TB_GAME_RATING_COL_GAME_NO = "game_no";
+		public const string TB_GAME_RATING_COL_RATING = "rating";
+		public const string TB_GAME_RATING_COL_CNT = "cnt";
 
 		public const int ID_TB_RMD = 1301;
 		public const string TB_RMD = "tb_recommendation";
@@ -170,7 +166,7 @@ namespace FenroTro.AppLogic.Common
 		public const string TB_SEARCH_GAME_COL_GAME_NO = "game_no";
 		public const string TB_SEARCH_GAME_COL_GAME_NAME = "game_name";
 		public const string TB_SEARCH_GAME_COL_ICON_URL = "icon_url";
-		public const string TB_SEARCH_GAME_COL_GENER = "genre";
+		public const string TB_SEARCH_GAME_COL_GENRE = "genre";
 		public const string TB_SEARCH_GAME_COL_COMPANY_NAME = "company_name";
 
 		public const int ID_TB_UNRATED_GAME = 1701;
@@ -178,7 +174,7 @@ namespace FenroTro.AppLogic.Common
 		public const string TB_UNRATED_GAME_COL_GAME_NO = "game_no";
 		public const string TB_UNRATED_GAME_COL_GAME_NAME = "game_name";
 		public const string TB_UNRATED_GAME_COL_ICON_URL = "icon_url";
-		public const string TB_UNRATED_GAME_COL_GENER = "genre";
+		public const string TB_UNRATED_GAME_COL_GENRE = "genre";
 
 		public const int ID_TB_NEWS = 1801;
 		public const string TB_NEWS = "tb_news";

@@ -134,7 +134,7 @@ namespace FenroTro.AppLogic.Common
 			return status;
 		}
 
-		public static async Task<bool> TryCheckAndRequestPermissonCamera()
+		public static async Task<bool> TryCheckAndRequestPermissionCamera()
 		{
 			var status = await CheckAndRequestPermissionAsync<Permissions.Camera>(new Permissions.Camera());
 			bool is_granted = (PermissionStatus.Granted == status);
@@ -515,7 +515,7 @@ namespace FenroTro.AppLogic.Common
 
 			// The message ID is "<api_no>_svr_api". Subscribers must use the same T and the same
 			// api number to receive it.
-			MessagingCenter.Send<T>(res_data, Util.MakeMsessageIDBySvrApi(api_no));
+			MessagingCenter.Send<T>(res_data, Util.MakeMessageIDBySvrApi(api_no));
 			return true;
 		}
 
@@ -526,7 +526,7 @@ namespace FenroTro.AppLogic.Common
 			{
 				return false;
 			}
-			MessagingCenter.Subscribe<T>(subscriber, Util.MakeMsessageIDBySvrApi(api_no), call_back);
+			MessagingCenter.Subscribe<T>(subscriber, Util.MakeMessageIDBySvrApi(api_no), call_back);
 			return true;
 		}
 
@@ -537,7 +537,7 @@ namespace FenroTro.AppLogic.Common
 			{
 				return false;
 			}
-			MessagingCenter.Unsubscribe<T>(subscriber, Util.MakeMsessageIDBySvrApi(api_no));
+			MessagingCenter.Unsubscribe<T>(subscriber, Util.MakeMessageIDBySvrApi(api_no));
 			return true;
 		}
 
@@ -547,7 +547,7 @@ namespace FenroTro.AppLogic.Common
 			{
 				return false;
 			}
-			MessagingCenter.Subscribe<ResultResFromServer>(subscriber, Util.MakeMsessageIDBySvrApi(api_no), call_back);
+			MessagingCenter.Subscribe<ResultResFromServer>(subscriber, Util.MakeMessageIDBySvrApi(api_no), call_back);
 			return true;
 		}
 
@@ -557,7 +557,7 @@ namespace FenroTro.AppLogic.Common
 			{
 				return false;
 			}
-			MessagingCenter.Unsubscribe<ResultResFromServer>(subscriber, Util.MakeMsessageIDBySvrApi(api_no));
+			MessagingCenter.Unsubscribe<ResultResFromServer>(subscriber, Util.MakeMessageIDBySvrApi(api_no));
 			return true;
 		}
 
@@ -571,7 +571,7 @@ namespace FenroTro.AppLogic.Common
 
 			// The message is sent with object as the sender type, so it only reaches subscriptions
 			// made as object. A subscription with a more specific T does not receive it.
-			MessagingCenter.Send<object>(res_data, Util.MakeMsessageIDByClassCMD(class_cmd_id));
+			MessagingCenter.Send<object>(res_data, Util.MakeMessageIDByClassCMD(class_cmd_id));
 			return true;
 		}
 
@@ -582,7 +582,7 @@ namespace FenroTro.AppLogic.Common
 			{
 				return false;
 			}
-			MessagingCenter.Subscribe<T>(subscriber, Util.MakeMsessageIDByClassCMD(class_cmd_id), call_back);
+			MessagingCenter.Subscribe<T>(subscriber, Util.MakeMessageIDByClassCMD(class_cmd_id), call_back);
 			return true;
 		}
 
@@ -593,7 +593,7 @@ namespace FenroTro.AppLogic.Common
 			{
 				return false;
 			}
-			MessagingCenter.Unsubscribe<T>(subscriber, Util.MakeMsessageIDByClassCMD(class_cmd_id));
+			MessagingCenter.Unsubscribe<T>(subscriber, Util.MakeMessageIDByClassCMD(class_cmd_id));
 			return true;
 		}
 
@@ -646,12 +646,12 @@ namespace FenroTro.AppLogic.Common
 			return value.ToString() + "_" + tag;
 		}
 
-		public static string MakeMsessageIDBySvrApi(int value)
+		public static string MakeMessageIDBySvrApi(int value)
 		{
 			return Util.MakeMessageID(value, "svr_api");
 		}
 
-		public static string MakeMsessageIDByClassCMD(int value)
+		public static string MakeMessageIDByClassCMD(int value)
 		{
 			return Util.MakeMessageID(value, "c_cmd");
 		}
@@ -1299,7 +1299,7 @@ namespace FenroTro.AppLogic.Common
 		/// The total is converted to stars before dividing. Example: a total of 18 over 3 ratings
 		/// gives 9 / 3 = 3.0 stars. A count of zero gives 0.
 		/// </summary>
-		public static decimal CaculateAverageStarRating(uint rating_total, int rating_cnt)
+		public static decimal CalculateAverageStarRating(uint rating_total, int rating_cnt)
 		{
 			return Util.SafeDivision(Util.ConvertRatingToStarRating(rating_total), rating_cnt);
 		}
@@ -1309,7 +1309,7 @@ namespace FenroTro.AppLogic.Common
 		/// gives "10", 57 gives "50+", 300 gives "300", 305 gives "300+". Counts of 10 or less,
 		/// including negatives, come back unchanged.
 		/// </summary>
-		public static string CaculateSimpleTotalRatingCount(int rating_count)
+		public static string CalculateSimpleTotalRatingCount(int rating_count)
 		{
 			int divider = 10;
 			if (rating_count <= divider)
@@ -1343,7 +1343,7 @@ namespace FenroTro.AppLogic.Common
 		/// <summary>
 		/// Same rounding as the rating count: 57 gives "50+", 120 gives "100+".
 		/// </summary>
-		public static string CaculateSimpleTotalCommentCount(int comment_count)
+		public static string CalculateSimpleTotalCommentCount(int comment_count)
 		{
 			int divider = 10;
 			if (comment_count <= divider)
@@ -1376,7 +1376,7 @@ namespace FenroTro.AppLogic.Common
 		/// thousands, e.g. 2500 gives the thousand-units text with 2, plus "+". Larger counts are
 		/// divided by 10^4 and then by 10^8.
 		/// </summary>
-		public static string CaculateSimpleTotalCount(long comment_count)
+		public static string CalculateSimpleTotalCount(long comment_count)
 		{
 			long thousand = 0;
 			long remainder = 0;
@@ -1438,7 +1438,7 @@ namespace FenroTro.AppLogic.Common
 		/// Example: 10 votes averaging 9, a minimum of 30 and an overall average of 6 give 0.25*9 +
 		/// 0.75*6 = 6.75. Returns 0 when either count is zero or negative.
 		/// </summary>
-		public static float CaculateWeightedRating(int vote_count, float min_vote_count, float average_rating_item, float average_rating_total)
+		public static float CalculateWeightedRating(int vote_count, float min_vote_count, float average_rating_item, float average_rating_total)
 		{
 			if (0 >= vote_count || 0 >= min_vote_count)
 			{
@@ -1592,8 +1592,8 @@ namespace FenroTro.AppLogic.Common
 			r_managed.IV = new byte[16];
 			r_managed.Padding = PaddingMode.PKCS7;
 			r_managed.Mode = CipherMode.CBC;
-			CryptoStream cryoStrm = new CryptoStream(fs_crypt, r_managed.CreateDecryptor(), CryptoStreamMode.Read);
-			return cryoStrm;
+			CryptoStream crypto_stream = new CryptoStream(fs_crypt, r_managed.CreateDecryptor(), CryptoStreamMode.Read);
+			return crypto_stream;
 		}
 
 		public static bool TrySaveRamenFavoriteData(RamenFavoriteData data, Page view_page)
@@ -1634,7 +1634,7 @@ namespace FenroTro.AppLogic.Common
 			return true;
 		}
 
-		public static void ShowPopupMessagInDev()
+		public static void ShowPopupMessageInDev()
 		{
 			UISys.Get.ShowPopupMSGOneBtnAsync("Under Construction", null);
 		}

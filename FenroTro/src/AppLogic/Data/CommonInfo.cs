@@ -737,15 +737,15 @@ namespace FenroTro.AppLogic.Data
                                                 is_constract = false;
                                                 break;
                                             }
-                                            var ret_value_today = BaseDataValue.MakeBaseDataValue<object>(obj_convert);
-                                            if (EmptyData.EMPTY_BASE_DATA_VALUE == ret_value_today)
+                                            var ret_value = BaseDataValue.MakeBaseDataValue<object>(obj_convert);
+                                            if (EmptyData.EMPTY_BASE_DATA_VALUE == ret_value)
                                             {
                                                 /* error */
                                                 is_constract = false;
                                                 break;
                                             }
                                             /* リストに格納 */
-                                            list_convert.Add(ret_value_today);
+                                            list_convert.Add(ret_value);
                                         }
                                         // An empty reply list is not stored, so an earlier list
                                         // under that key is kept rather than cleared.

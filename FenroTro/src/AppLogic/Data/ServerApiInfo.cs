@@ -66,7 +66,7 @@ namespace FenroTro.AppLogic.Data
 		/// <summary>
 		/// Returns -1 for an unknown tag, so -1 must never be used as a real API number.
 		/// </summary>
-		public int GerServerApiNo(string tag)
+		public int GetServerApiNo(string tag)
 		{
 			if(false == _dic_server_api_tag.TryGetValue(tag, out int api_no))
 			{

@@ -10,15 +10,15 @@ namespace FenroTro.AppLogic.Data
 
 		public const string XML_ATT_NAME_SERVER_API_META_DATA_NO = "no";
 		public const string XML_ATT_NAME_SERVER_API_META_DATA_NAME = "name";
-		public const string XML_ATT_NAME_MACHING_DATA_NAME = "param_name";
-		public const string XML_ATT_NAME_MACHING_DATA_CATEGORY1 = "category_1";
-		public const string XML_ATT_NAME_MACHING_DATA_KEY = "key";
+		public const string XML_ATT_NAME_MATCHING_DATA_NAME = "param_name";
+		public const string XML_ATT_NAME_MATCHING_DATA_CATEGORY1 = "category_1";
+		public const string XML_ATT_NAME_MATCHING_DATA_KEY = "key";
 		/// <summary>
 		/// Format pattern for sub-category attributes; index 1 gives "sub_category_1".
 		/// </summary>
-		public const string XML_ATT_NAME_FORMAT_MACHING_DATA_SUB_CATEGORY = "sub_category_{0}";
-		public const string XML_ATT_NAME_MACHING_DATA_SUB_CATEGORY_1 = "sub_category_1";
-		public const string XML_ATT_NAME_MACHING_DATA_SUB_CATEGORY_2 = "sub_category_2";
+		public const string XML_ATT_NAME_FORMAT_MATCHING_DATA_SUB_CATEGORY = "sub_category_{0}";
+		public const string XML_ATT_NAME_MATCHING_DATA_SUB_CATEGORY_1 = "sub_category_1";
+		public const string XML_ATT_NAME_MATCHING_DATA_SUB_CATEGORY_2 = "sub_category_2";
 
 		/// <summary>
 		/// Upper bound on sub-category attributes read per matching entry.

@@ -156,22 +156,22 @@ namespace FenroTro.AppLogic.Data
             return table;
         }
 
-        public Table GetTablePartData(string name, string colum_name, BaseDataValue data)
+        public Table GetTablePartData(string name, string column_name, BaseDataValue data)
         {
             Table table;
             if (!_dic_table.TryGetValue(name, out table))
                 return EmptyData.EMPTY_TABLE;
             
-            return table.GetTablePartRecord(colum_name, data);
+            return table.GetTablePartRecord(column_name, data);
         }
 
-        public Table GetTablePartDataByObjData(string name, string colum_name, object obj_data)
+        public Table GetTablePartDataByObjData(string name, string column_name, object obj_data)
         {
             Table table;
             if (!_dic_table.TryGetValue(name, out table))
                 return EmptyData.EMPTY_TABLE;
 
-            return table.GetTablePartRecordByObjData(colum_name, obj_data);
+            return table.GetTablePartRecordByObjData(column_name, obj_data);
         }
         
         public Table GetTable(int table_id)
@@ -382,7 +382,7 @@ namespace FenroTro.AppLogic.Data
                 // The record is inserted before the summary is updated, because the summary reads
                 // the stored column values by name.
                 table.AddRecord(primary_key, record);
-                this.CheckAssciatedTableAndProcessAddRecordArray(table, record);
+                this.CheckAssociatedTableAndProcessAddRecordArray(table, record);
             }
 
             return result;
@@ -422,7 +422,7 @@ namespace FenroTro.AppLogic.Data
 
             }
 
-            this.CheckAssciatedTableAndProcessModifyRecord(table, record, sync_modify_record_model);
+            this.CheckAssociatedTableAndProcessModifyRecord(table, record, sync_modify_record_model);
 
             // The dirty flag is reset after the summary update, so the summary never sees the
             // record marked dirty.
@@ -496,7 +496,7 @@ namespace FenroTro.AppLogic.Data
                 record.SetModifier(modifier);
         }
 
-        private void CheckAssciatedTableAndProcessAddRecordArray(Table table, Record record)
+        private void CheckAssociatedTableAndProcessAddRecordArray(Table table, Record record)
         {
             // 채팅 로그 예외처리
             if (9002 == table.No)
@@ -535,7 +535,7 @@ namespace FenroTro.AppLogic.Data
             }
         }
 
-        private void CheckAssciatedTableAndProcessModifyRecord(Table table, Record record, SyncRecordModifyModel sync_modify_record_model)
+        private void CheckAssociatedTableAndProcessModifyRecord(Table table, Record record, SyncRecordModifyModel sync_modify_record_model)
         {
             // 채팅 로그 예외처리
             if (9002 == table.No)

@@ -183,7 +183,7 @@ namespace FenroTro.AppLogic.Systems
 		/// an empty value or an unknown data type fails the whole call. The model may already hold
 		/// ids added before the failure.
 		/// </summary>
-		public bool GetRqeustDicParamDataByServerApiNo(int server_ap_id, RequestParamToServer request_param, RequestParamDataInfo req_param_data_info)
+		public bool GetRequestDicParamDataByServerApiNo(int server_ap_id, RequestParamToServer request_param, RequestParamDataInfo req_param_data_info)
 		{
 			if (!GetRequestParamToServer(server_ap_id, request_param))
 			{

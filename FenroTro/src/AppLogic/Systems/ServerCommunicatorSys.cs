@@ -56,7 +56,7 @@ namespace FenroTro.AppLogic.Systems {
 			RequestParamToServer request_param = new RequestParamToServer();
 			RequestParamDataInfo req_param_data_info = new RequestParamDataInfo();
 			// An unknown API number returns here silently and nothing is queued.
-			if (!InfoSys.Get.GetRqeustDicParamDataByServerApiNo(server_api_no, request_param, req_param_data_info)) { return; }
+			if (!InfoSys.Get.GetRequestDicParamDataByServerApiNo(server_api_no, request_param, req_param_data_info)) { return; }
 			request_param.Dic_property = req_dic_property;
 			AddRequestBasicParam(req_param_data_info);
 
@@ -172,7 +172,7 @@ namespace FenroTro.AppLogic.Systems {
 			if (http_res_msg == null) { return; }
 
 			string tag = ServerConnectorSys.Get.GetHttpTag(http_res_msg);
-			int server_api_no = InfoSys.Get.Server_api_info.GerServerApiNo(tag);
+			int server_api_no = InfoSys.Get.Server_api_info.GetServerApiNo(tag);
 			// fail CheckServerApiName or set NextCallback
 			if (-1 == server_api_no) { return; }
 			_is_waiting_response = false;
@@ -459,7 +459,7 @@ namespace FenroTro.AppLogic.Systems {
 		/// Stores the token in COMMON data and sets it on the shared client. Empty tokens are
 		/// ignored.
 		/// </summary>
-		private void SetAccessToekn(string access_token) {
+		private void SetAccessToken(string access_token) {
 			if (access_token.IsNullorEmpty()) { return; }
 			CommonInfo.Get.SetData<string>("access_token", access_token, ServerApiParamDataCategory.COMMON);
 			ServerConnectorSys.Get.SetAuthorization("Authorization", access_token);

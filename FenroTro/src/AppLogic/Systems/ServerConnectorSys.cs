@@ -115,8 +115,8 @@ namespace FenroTro.AppLogic.Systems {
 
 				await CheckResponse(http_res_msg);
 				// string
-				string turnip = await http_res_msg.Content.ReadAsStringAsync();
-				ResponseFromServer(http_res_msg, turnip, dic_req_property);
+				string serialized_data = await http_res_msg.Content.ReadAsStringAsync();
+				ResponseFromServer(http_res_msg, serialized_data, dic_req_property);
 			}
 			catch (Exception e) {
 				// connection process

@@ -72,7 +72,7 @@ namespace FenroTro.AppLogic.Systems
 				// goes out only after navigation has finished.
 				await NavigateToAsync<TimerViewModel>(ramen_no);
 				//timer 화면을 보여주고, 서버에 완료 되었다는 것을 보냅니다.
-				Util.TMCSendByCMD(new AppContents.Model.ComeleteCookingRamenData(ramen_no), ClassCmdID.SHOW_COMPLETE_COOKING_POPUP);
+				Util.TMCSendByCMD(new AppContents.Model.CompleteCookingRamenData(ramen_no), ClassCmdID.SHOW_COMPLETE_COOKING_POPUP);
 			}
 		}
 		
@@ -90,7 +90,7 @@ namespace FenroTro.AppLogic.Systems
 		/// Pops the top modal if there is one, otherwise pops one navigation page; the root page is
 		/// never popped because a stack count of 1 is left alone.
 		/// </summary>
-		public async Task NaviateBackAsync()
+		public async Task NavigateBackAsync()
 		{
 			var page = Current_application.MainPage;
 
@@ -288,7 +288,7 @@ namespace FenroTro.AppLogic.Systems
 			return InternalNavigateToPopupAsync<TViewModel>(parameter, animate);
 		}
 
-		public Task ReomvePopupAync(BaseViewModel view_model, bool animate = true)
+		public Task RemovePopupAsync(BaseViewModel view_model, bool animate = true)
 		{
 			if(null == view_model)
 			{
@@ -328,12 +328,12 @@ namespace FenroTro.AppLogic.Systems
 
 		public Task ShowPopupMSGOneBtnAsync(string msg, Action<int> call_back=null, int view_time=0, bool animate = true)
 		{
-			return NavigateToPopupAsync<PopupMSGViewModel>(new PopupMSGData(msg, PoupMSGType.BUTTON_ONE, call_back, view_time, "", ""), animate);
+			return NavigateToPopupAsync<PopupMSGViewModel>(new PopupMSGData(msg, PopupMSGType.BUTTON_ONE, call_back, view_time, "", ""), animate);
 		}
 
 		public Task ShowPopupMSGTwoBtnAsync(string msg, Action<int> call_back = null, int view_time = 0, bool animate = true)
 		{
-			return NavigateToPopupAsync<PopupMSGViewModel>(new PopupMSGData(msg, PoupMSGType.BUTTON_TWO, call_back, view_time, "", ""), animate);
+			return NavigateToPopupAsync<PopupMSGViewModel>(new PopupMSGData(msg, PopupMSGType.BUTTON_TWO, call_back, view_time, "", ""), animate);
 		}
 
 		public Task ShowPopupMSGAsync(PopupMSGData msg_data, bool animate = true)
@@ -346,12 +346,12 @@ namespace FenroTro.AppLogic.Systems
 		}
 		public Task ShowPopupImageAsync(uint ramen_no, Action<int> call_back = null, bool animate = true)
 		{
-			return NavigateToPopupAsync<PopupImageViewModel>(new PopupImageData(ramen_no, PoupMSGType.BUTTON_ONE, call_back), animate);
+			return NavigateToPopupAsync<PopupImageViewModel>(new PopupImageData(ramen_no, PopupMSGType.BUTTON_ONE, call_back), animate);
 		}
 
 		public Task ShowPopupImageTwoBtnAsync(uint ramen_no, Action<int> call_back = null, bool animate = true)
 		{
-			return NavigateToPopupAsync<PopupImageViewModel>(new PopupImageData(ramen_no, PoupMSGType.BUTTON_TWO, call_back), animate);
+			return NavigateToPopupAsync<PopupImageViewModel>(new PopupImageData(ramen_no, PopupMSGType.BUTTON_TWO, call_back), animate);
 		}
 
 		public Task ShowPopupImageAsync(PopupImageData msg_data, bool animate = true)
