@@ -239,7 +239,7 @@ namespace FenroTro.Droid.Services
         private void UserEarnedRewardInRewardedAd(IRewardItem reward)
         {
             // Granted AdmobUserEarnedRewardData
-            Util.TMCSendByCMD(new AdmobUserEarnedRewardData(reward.Amount, reward.Type), 1003);
+            Util.TMCSendByCMD(new AdmobUserEarnedRewardData(reward.Amount, reward.Type), ClassCmdID.RECEIVE_REWARD_IN_REWARDED_AD);
         }
 
         #endregion

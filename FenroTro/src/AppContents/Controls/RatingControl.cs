@@ -444,7 +444,7 @@ namespace FenroTro.AppContents.Controls
             }
 
             // Keeps the rating within the five-star range of 0 to 10.
-            new_rating_value = Math.Min(Math.Max(new_rating_value, 0), 10);
+            new_rating_value = Math.Min(Math.Max(new_rating_value, LRConst.MIN_RAMEN_RATING_VALUE), LRConst.MAX_RAMEN_RATING_VALUE);
             
             // Vibration runs before the switch because it compares against the Rating that is
             // still in place before any preview changes it.
@@ -557,7 +557,7 @@ namespace FenroTro.AppContents.Controls
                     if (args.IsInContact == true)
                     {
                         _first_touch_press_time_ = DateTime.Now;
-                        Util.DoVibrate(0.015);
+                        Util.DoVibrate(LRConst.SETTING_VIBRATION_TIME_IN_RATING_CONTROL);
                     }
                     else
                     {
@@ -570,9 +570,9 @@ namespace FenroTro.AppContents.Controls
                     
                     TimeSpan curPressTimeSpan = DateTime.Now - _first_touch_press_time_;
                     _first_touch_press_time_ = DateTime.MinValue;
-                    if (1 < curPressTimeSpan.TotalSeconds)
+                    if (LRConst.MIN_RELEASE_TIME_IN_RATING_CONTROL < curPressTimeSpan.TotalSeconds)
                     {
-                        Util.DoVibrate(0.015);
+                        Util.DoVibrate(LRConst.SETTING_VIBRATION_TIME_IN_RATING_CONTROL);
                     }
                     break;
                 case TouchActionType.Entered:
@@ -580,7 +580,7 @@ namespace FenroTro.AppContents.Controls
                     {
                         if(Rating != cur_rating)
                         {
-                            Util.DoVibrate(0.015);
+                            Util.DoVibrate(LRConst.SETTING_VIBRATION_TIME_IN_RATING_CONTROL);
                         }
                     }
                     break;
@@ -589,7 +589,7 @@ namespace FenroTro.AppContents.Controls
                     {
                         if (Rating != cur_rating)
                         {
-                            Util.DoVibrate(0.015);
+                            Util.DoVibrate(LRConst.SETTING_VIBRATION_TIME_IN_RATING_CONTROL);
                         }
                     }
                     break;

@@ -30,8 +30,8 @@ namespace FenroTro.AppContents.Model
 
         public float Weighted_rating { get; private set; }
 
-        private int[] _count_in_rating = new int[10];
-        private float[] _height_rate_in_graph = new float[10];
+        private int[] _count_in_rating = new int[LRConst.MAX_RAMEN_RATING_VALUE];
+        private float[] _height_rate_in_graph = new float[LRConst.MAX_RAMEN_RATING_VALUE];
         public float[] Height_rate_in_graph
         {
             get => _height_rate_in_graph;
@@ -127,7 +127,7 @@ namespace FenroTro.AppContents.Model
                 var current_rating_set = rating.GetInt();
                 // Ratings outside 1 to 10 are skipped; negative counts become 0.
                 if (current_rating_set <= 0 ||
-                    10 < current_rating_set)
+                    LRConst.MAX_RAMEN_RATING_VALUE < current_rating_set)
                 { continue; }
 
                 var current_rating_count = Math.Max(0, rating_count.GetInt());

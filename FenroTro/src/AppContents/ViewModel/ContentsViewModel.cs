@@ -66,11 +66,11 @@ namespace FenroTro.AppContents.ViewModel
 
             // Only companies 1 to 5 are loaded. A company row added beyond 5 gets no search words
             // until another call is added here.
-            SetCompanySearchData(1);
-            SetCompanySearchData(2);
-            SetCompanySearchData(3);
-            SetCompanySearchData(4);
-            SetCompanySearchData(5);
+            SetCompanySearchData(RamenCompanyNo.NISSIN);
+            SetCompanySearchData(RamenCompanyNo.TOYO_SUISAN);
+            SetCompanySearchData(RamenCompanyNo.SANYO);
+            SetCompanySearchData(RamenCompanyNo.MYOJO);
+            SetCompanySearchData(RamenCompanyNo.ACE_COOK);
         }
 
         //---------- private methods
@@ -431,7 +431,7 @@ namespace FenroTro.AppContents.ViewModel
                 if ((int)PopupUIButtonType.CONFIRM == param)
                 {
                     // 明示的にすべて初期化するので、キャッシュをサーバーに送る
-                    Util.TMCSendByCMD(UserLocalData.Get.Hashset_favorites_ramen, 1002);
+                    Util.TMCSendByCMD(UserLocalData.Get.Hashset_favorites_ramen, ClassCmdID.DEL_MY_ALL_FAVORITE_RAMEN);
                     UserLocalData.Get.DelMyAllFavoritesRamen();
                 }
             } );
@@ -532,7 +532,7 @@ namespace FenroTro.AppContents.ViewModel
             {
                 // The offer needs a cook time of at least 120 in release and at least 60
                 // otherwise. For example, 90 qualifies only in a non-release build.
-                Can_view_ad_during_timer = ( 120 <= total_cook_time);
+                Can_view_ad_during_timer = ( LRConst.MIN_AD_TIME_FOR_AD_REQUEST_POPUP <= total_cook_time);
             }
             else
             {
@@ -552,7 +552,7 @@ namespace FenroTro.AppContents.ViewModel
         {
             // １回表示したら以降表示しない
             if ( !Can_view_ad_during_timer ||
-                1 <= Ad_view_request_count)
+                LRConst.AD_REQUEST_POPUP_COUNT_DURING_TIMER <= Ad_view_request_count)
                 return;
 
             // 広告リクエスト数　1 増加
@@ -564,9 +564,9 @@ namespace FenroTro.AppContents.ViewModel
             var popup_data = new PopupMSGData( ClientDB.GetText("TXT_ID_M_REQUEST_REWARD_AD"),
                                                                     PopupMSGType.BUTTON_TWO,
                                                                     (param) => {
-                                                                        // A value of 1 is taken as the "see ad" button, and
+                                                                        // CONFIRM is taken as the "see ad" button, and
                                                                         // only then is the rewarded ad shown.
-                                                                        if (1 == param)
+                                                                        if ((int)PopupUIButtonType.CONFIRM == param)
                                                                         {
                                                                             CheckAndShowRewardedAdInAdMob();
                                                                         }
@@ -581,7 +581,7 @@ namespace FenroTro.AppContents.ViewModel
         public void CheckAndShowInterstitialAdInAdMob()
         {
             // At most one interstitial is shown until the shown count is reset.
-            if (1 <= Ad_view_count)
+            if (LRConst.VIEW_AD_COUNT_DURING_TIMER <= Ad_view_count)
                 return;
 
             // 広告表示数　1 増加
@@ -594,7 +594,7 @@ namespace FenroTro.AppContents.ViewModel
         {
             // The count is not increased here. It goes up only in ReceiveRewardInRewardAD, when
             // the reward arrives.
-            if (1 <= Ad_view_count)
+            if (LRConst.VIEW_AD_COUNT_DURING_TIMER <= Ad_view_count)
                 return;
 
             Util.ShowRewardedAdByAdMob();
@@ -604,7 +604,7 @@ namespace FenroTro.AppContents.ViewModel
         {
             // The reward is counted at most once, which also blocks further interstitial and
             // rewarded ads until a reset.
-            if (1 <= Ad_view_count)
+            if (LRConst.VIEW_AD_COUNT_DURING_TIMER <= Ad_view_count)
                 return;
 
             // 広告表示数　1 増加

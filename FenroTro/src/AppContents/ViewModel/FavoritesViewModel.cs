@@ -111,8 +111,8 @@ namespace FenroTro.AppContents.ViewModel {
       // STATIC, so favourites changed on other pages while this tab is hidden still reach the list.
       switch(type) {
       case MCSubscribeType.STATIC: {
-          AddMCSubscribeCMDData(1001, new Action<object>(ProcessCmdSetFavoriteRamen), type);
-          AddMCSubscribeCMDData(1002, new Action<object>(ProcessCmdDelMyAllFavoriteRamen), type);
+          AddMCSubscribeCMDData(ClassCmdID.SET_FAVORITE_RAMEN, new Action<object>(ProcessCmdSetFavoriteRamen), type);
+          AddMCSubscribeCMDData(ClassCmdID.DEL_MY_ALL_FAVORITE_RAMEN, new Action<object>(ProcessCmdDelMyAllFavoriteRamen), type);
           break;
         }
       }
@@ -359,7 +359,7 @@ namespace FenroTro.AppContents.ViewModel {
 
       // Pages hold 10 items each, newest favourite first; page 3 skips 20 and takes items 21 to
       // 30.
-      List<uint> new_ramen_page_data = sorted_list.Skip(10 * (page_no - 1)).Take(10).ToList();
+      List<uint> new_ramen_page_data = sorted_list.Skip(LRConst.RAMEN_DATA_COUNT_PER_PAGE * (page_no - 1)).Take(LRConst.RAMEN_DATA_COUNT_PER_PAGE).ToList();
 
       // A page past the end adds nothing but still updates the paging state, so no further loads
       // are requested.

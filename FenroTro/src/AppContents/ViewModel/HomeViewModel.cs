@@ -196,8 +196,8 @@ namespace FenroTro.AppContents.ViewModel
 			switch (type)
 			{
 				case MCSubscribeType.STATIC:
-					AddMCSubscribeCMDData(1001, ProcessCmdSetFavoriteRamen, type);
-					AddMCSubscribeCMDData(1002, ProcessCmdDelMyAllFavoriteRamen, type);
+					AddMCSubscribeCMDData(ClassCmdID.SET_FAVORITE_RAMEN, ProcessCmdSetFavoriteRamen, type);
+					AddMCSubscribeCMDData(ClassCmdID.DEL_MY_ALL_FAVORITE_RAMEN, ProcessCmdDelMyAllFavoriteRamen, type);
 					return;
 			}
 		}
@@ -207,14 +207,14 @@ namespace FenroTro.AppContents.ViewModel
 		{
 			CommonInfo.Get.SetTempData<int>("page_no_in_rmd_by_favorite_genre", page_no);
 
-			ServerCommunicatorSys.Get.Request(1303, null);
+			ServerCommunicatorSys.Get.Request(AppData.ServerApiNo.GET_RAMEN_RMD_BY_FAVORITE_GENRE, null);
 		}
 
 		private void ProcessServerResGetGamesRMDByFavoriteGenre(ResultResFromServer result)
 		{
 			Is_busy = true;
 
-			if (result == null || 1303 != result.Server_api_no)
+			if (result == null || AppData.ServerApiNo.GET_RAMEN_RMD_BY_FAVORITE_GENRE != result.Server_api_no)
 			{
 				Is_busy = false;
 				return;
@@ -520,7 +520,7 @@ namespace FenroTro.AppContents.ViewModel
 			// Pages are 1-based with 10 rows each; for example, page 3 skips 20 rows and takes
 			// rows 21 to 30. A page_no of 0 or less would give a negative skip, which Skip treats
 			// as zero.
-			var lst_rd = _result_query.Skip(10 * (page_no - 1)).Take(10).ToList();
+			var lst_rd = _result_query.Skip(LRConst.RAMEN_DATA_COUNT_PER_PAGE * (page_no - 1)).Take(LRConst.RAMEN_DATA_COUNT_PER_PAGE).ToList();
 
 			// 끝에 도달했는지 체크
 			if (lst_rd.IsNullorEmpty())

@@ -252,7 +252,7 @@ namespace FenroTro.AppContents.ViewModel
 		private Task ConfirmAsync()
 		{
 			var retval = UISys.Get.RemovePopupAsync(this);
-			_func_call_back_by_button?.Invoke(1);
+			_func_call_back_by_button?.Invoke((int)PopupUIButtonType.CONFIRM);
 
 			return retval;
 		}
@@ -264,7 +264,7 @@ namespace FenroTro.AppContents.ViewModel
 		private Task CancelAsync()
 		{
 			var retval = UISys.Get.RemovePopupAsync(this);
-			_func_call_back_by_button?.Invoke(2);
+			_func_call_back_by_button?.Invoke((int)PopupUIButtonType.CANCEL);
 
 			return retval;
 		}

@@ -210,14 +210,14 @@ namespace FenroTro.AppContents.ViewModel
             await UISys.Get.RemovePopupAsync(this, true);
 
             //ポップアップの除去が終わった後でFuncを呼ばないと、サウンドが再生できない
-            _func_call_back_by_button?.Invoke(1);
+            _func_call_back_by_button?.Invoke((int)PopupUIButtonType.CONFIRM);
         }
 
         private async Task CancelAsync()
         {
             await UISys.Get.RemovePopupAsync(this, true);
 
-            _func_call_back_by_button?.Invoke(2);
+            _func_call_back_by_button?.Invoke((int)PopupUIButtonType.CANCEL);
         }
 
         private void SetPopupData(PopupMSGData popup_msg_data)

@@ -1094,7 +1094,7 @@ namespace FenroTro.AppContents.ViewModel
             int cur_add_auto_complete_data_count = 0;
             foreach (var row_data in result_query.ToList<XElement>())
             {
-                int max_auto_complete_data_count = 7;
+                int max_auto_complete_data_count = LRConst.MAX_VIEW_COUNT_AUTO_COMPLETE_IN_SEARCH;
                 if (max_auto_complete_data_count <= cur_add_auto_complete_data_count)
                 {
                     return;
@@ -1158,7 +1158,7 @@ namespace FenroTro.AppContents.ViewModel
             // Pages are 1-based and 10 rows long: page 1 takes rows 0-9, page 3 skips 20 and takes
             // rows 20-29. The query is re-enumerated on every page because it is a deferred LINQ
             // expression.
-            var result_query_data = _result_query.Skip(10 * (page_no - 1)).Take(10).ToList<XElement>();
+            var result_query_data = _result_query.Skip(LRConst.RAMEN_DATA_COUNT_PER_PAGE * (page_no - 1)).Take(LRConst.RAMEN_DATA_COUNT_PER_PAGE).ToList<XElement>();
             // Captured before rows are added, so the "no result" panel is shown only when this
             // page was the first and it added nothing. It stays false when the list is null, which
             // is the case on a fresh search.

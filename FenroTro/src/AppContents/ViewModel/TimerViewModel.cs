@@ -283,7 +283,7 @@ namespace FenroTro.AppContents.ViewModel
             {
                 await UISys.Get.ShowPopupMSGTwoBtnAsync(ClientDB.GetText("TXT_ID_M_Q_CLOSE_TIMER_UI"), delegate (int param1)
                 {
-                    if (1 == param1)
+                    if ((int)PopupUIButtonType.CONFIRM == param1)
                     {
                         _cooking_timer.Stop();
                         // This navigation is not awaited inside the callback.
@@ -377,11 +377,12 @@ namespace FenroTro.AppContents.ViewModel
             Icon_url = AppLogic.Common.Util.GetRamenIconResPath(ramen_data, true);
             Ramen_name = ramen_data.GetLocalizationName();
             Company_name  = ramen_data.GetText("company_no", "company");
-            // When release_type is missing, it defaults to 2; cook_type defaults to 1.
-            var release_type = (RamenReleaseType)(ramen_data.GetData("release_type").ToInt(2));
+            // When release_type is missing, it defaults to SALE_PRODUCT; cook_type defaults to
+            // BOIL_WATER_AND_ADD_NOODLES.
+            var release_type = (RamenReleaseType)(ramen_data.GetData("release_type").ToInt((int)RamenReleaseType.SALE_PRODUCT));
 
             var product_type = (RamenProductType)(ramen_data.GetData("product_type").ToInt());
-            var cook_type    = (RamenCookType)(ramen_data.GetData("cook_type").ToInt(1));
+            var cook_type    = (RamenCookType)(ramen_data.GetData("cook_type").ToInt((int)RamenCookType.BOIL_WATER_AND_ADD_NOODLES));
             uint water_amount = ramen_data.GetData("water").ToUint();
 
             // A stored water amount wins. Otherwise a cup ramen hides the water row, and other
@@ -402,14 +403,14 @@ namespace FenroTro.AppContents.ViewModel
                     switch (cook_type)
                     {
                     case RamenCookType.BOIL_WATER_AND_ADD_NOODLES:
-                        Str_water_amount = (ClientDB.GetTextFormat("TXT_ID_F_WATER_AMOUNT", 500));
+                        Str_water_amount = (ClientDB.GetTextFormat("TXT_ID_F_WATER_AMOUNT", LRConst.RAMEN_DEFAULT_WATER_AMOUNT));
                         break;
                     case RamenCookType.MICROWAVE_ONLY:
                         Str_water_amount = (ClientDB.GetTextFormat("TXT_ID_F_WATER_AMOUNT", 0));
                         break;
                     case RamenCookType.ADDING_HOT_WATER_TO_THE_CONTAINER:
                     default:
-                        Str_water_amount = (ClientDB.GetTextFormat("TXT_ID_F_WATER_AMOUNT", 300));
+                        Str_water_amount = (ClientDB.GetTextFormat("TXT_ID_F_WATER_AMOUNT", LRConst.CUP_RAMEN_DEFAULT_WATER_AMOUNT));
                         break;
                     }
                 }
@@ -423,11 +424,11 @@ namespace FenroTro.AppContents.ViewModel
             {
                 if (product_type == RamenProductType.CUP_RAMEN)
                 {
-                    _total_cooking_time = (3 * 60);
+                    _total_cooking_time = LRConst.CUP_RAMEN_DEFAULT_COOKING_TIME;
                 }
                 else
                 {
-                    _total_cooking_time = (4 * 60);
+                    _total_cooking_time = LRConst.RAMEN_DEFAULT_COOKING_TIME;
                 }
             }
             
@@ -584,13 +585,13 @@ namespace FenroTro.AppContents.ViewModel
                 // popup still happen.
                 if (AppLogicSystems.Cur_app.LR_app_state == LRAppState.sleep)
                 {
-                    Util.DoVibrate(1.5);
+                    Util.DoVibrate(LRConst.VIBRATION_TIME_ALARM);
                     ShowCompleteCookingPopup();
                 }
                 else
                 {
-                    AudioSys.Get.PlaySoundByResID(AudioResID.SOUND_ALARM_1, 0.8, false);
-                    Util.DoVibrate(1.5);
+                    AudioSys.Get.PlaySoundByResID(AudioResID.SOUND_ALARM_1, LRConst.SOUND_VOLUME_ALARM, false);
+                    Util.DoVibrate(LRConst.VIBRATION_TIME_ALARM);
                     ShowCompleteCookingPopup();
                 }
                 break;
@@ -608,7 +609,7 @@ namespace FenroTro.AppContents.ViewModel
         {
             // Button 1 plays any due interstitial ad, returns the view to READY with the full
             // time, and stops the alarm and vibration. The ad count is reset for every button.
-            if(1 == button_type)
+            if((int)PopupUIButtonType.CONFIRM == button_type)
             {
                 _ad_view_checker.CheckAndShowInterstitialAdInAdMob();
                 SetTimerViewUI(TimerViewUIMode.READY);

@@ -16,7 +16,7 @@ namespace FenroTro.AppLogic.Common
         /// A step of 100 means release, and any other value means debug. Without a logic_step node
         /// the step stays 100, so the app runs as release.
         /// </summary>
-        public int Logic_step { get; private set; } = 100;
+        public int Logic_step { get; private set; } = (int)LogicStep.RELEASE;
 
         public string Client_version { get; set; }
 
@@ -30,7 +30,7 @@ namespace FenroTro.AppLogic.Common
 
         public bool Is_debug { get { return !Is_release; } }
 
-        public bool Is_release { get { return Logic_step == 100; } }
+        public bool Is_release { get { return Logic_step == (int)LogicStep.RELEASE; } }
 
         // UI 테스트 목적으로 임시 데이터를 제작해서 띄워야 할 때
         public bool Is_enable_ui_test_data { get; private set; } = false;

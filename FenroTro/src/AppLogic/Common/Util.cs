@@ -670,7 +670,7 @@ namespace FenroTro.AppLogic.Common
 			CommonInfo.Get.SetTempData<int>("user_rmd_step_in_predicted_rating", recommend_step);
 			CommonInfo.Get.SetTempData<uint>("user_no_in_predicted_rating", user_no);
 			CommonInfo.Get.SetTempDataList<uint>("list_game_no_in_predicted_rating", list_game_no);
-			ServerCommunicatorSys.Get.Request(1511);
+			ServerCommunicatorSys.Get.Request(ServerApiNo.GET_RAMEN_PREDICTED_RATING);
 			return true;
 		}
 
@@ -913,7 +913,7 @@ namespace FenroTro.AppLogic.Common
 				return data_value;
 			}
 
-			Table tb_user_similarity = InfoSys.Get.GetMyUserData().GetTable(1107);
+			Table tb_user_similarity = InfoSys.Get.GetMyUserData().GetTable(UserDataKey.ID_TB_USER_SIMILARITY);
 			// After sorting by similarity in descending order, the first record holds the most
 			// similar user.
 			tb_user_similarity.SortRecordDescendingOrder("similarity");
@@ -1125,8 +1125,8 @@ namespace FenroTro.AppLogic.Common
 				return false;
 			}
 
-			// A release type of 1 marks a new ramen; a missing value counts as 0.
-			return 1 == row_data.GetData("release_type").ToInt(0);
+			// NEW_SALE_PRODUCT marks a new ramen; a missing value counts as 0.
+			return (int)RamenReleaseType.NEW_SALE_PRODUCT == row_data.GetData("release_type").ToInt(0);
 		}
 
 		/// <summary>
@@ -1157,7 +1157,7 @@ namespace FenroTro.AppLogic.Common
 		/// </summary>
 		public static bool CheckRamenRatingValue(int value)
 		{
-			if (0 <= value && 10 >= value)
+			if (LRConst.MIN_RAMEN_RATING_VALUE <= value && LRConst.MAX_RAMEN_RATING_VALUE >= value)
 			{
 				return true;
 			}
@@ -1166,7 +1166,7 @@ namespace FenroTro.AppLogic.Common
 
 		public static bool CheckRamenPredictedRatingValue(int value)
 		{
-			if (0 < value && 10 >= value)
+			if (0 < value && LRConst.MAX_RAMEN_RATING_VALUE >= value)
 			{
 				return true;
 			}
@@ -1176,7 +1176,7 @@ namespace FenroTro.AppLogic.Common
 		public static bool CheckValidRamenPredictedRating(int value)
 		{
 			//추천 불가능한 값
-			if (101 == value)
+			if (LRConst.NOT_RAMEN_PREDICTED_RATING == value)
 			{
 				return false;
 			}
@@ -1618,11 +1618,11 @@ namespace FenroTro.AppLogic.Common
 			{
 				// At most 30 favourites are allowed. The limit is only checked when adding, so
 				// removing always proceeds.
-				if (30 <= UserLocalData.Get.Hashset_favorites_ramen.Count)
+				if (LRConst.MAX_COUNT_FAVORITES_RAMEN <= UserLocalData.Get.Hashset_favorites_ramen.Count)
 				{
 					if (is_show_error)
 					{
-						string txt_msg = ClientDB.GetTextFormat("TXT_ID_M_ADD_LIMIT_FAVORITES_RAMEN", 30);
+						string txt_msg = ClientDB.GetTextFormat("TXT_ID_M_ADD_LIMIT_FAVORITES_RAMEN", LRConst.MAX_COUNT_FAVORITES_RAMEN);
 						UISys.Get.ShowPopupMSGOneBtnAsync(txt_msg, null);
 					}
 					return false;
@@ -1630,7 +1630,7 @@ namespace FenroTro.AppLogic.Common
 			}
 			// Command 1001 carries the favourite change. The receiver saves it through
 			// TrySaveRamenFavoriteData, which checks that the same page sent it.
-			Util.TMCSendByCMD(new RamenFavoriteData(ramen_no, is_favorite, view_page), 1001);
+			Util.TMCSendByCMD(new RamenFavoriteData(ramen_no, is_favorite, view_page), ClassCmdID.SET_FAVORITE_RAMEN);
 			return true;
 		}
 

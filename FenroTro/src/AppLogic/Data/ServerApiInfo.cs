@@ -70,7 +70,7 @@ namespace FenroTro.AppLogic.Data
 		{
 			if(false == _dic_server_api_tag.TryGetValue(tag, out int api_no))
 			{
-				return -1;
+				return InvalidDataValue.INVALID_SERVER_API_NO;
 			}
 
 			return api_no;

@@ -499,13 +499,13 @@ namespace FenroTro.AppLogic.Data
         private void CheckAssociatedTableAndProcessAddRecordArray(Table table, Record record)
         {
             // 채팅 로그 예외처리
-            if (9002 == table.No)
+            if (UserDataKey.ID_TB_COMMENT == table.No)
             {
                 Table associated_table;
                 // Only the owner's own messages update the summary table. Messages from other
                 // users are stored in this table but leave the summary untouched, and so does a
                 // missing summary table.
-                if (this.User_no != record["user_no"].GetUint() || !_dic_table_by_no.TryGetValue(9001, out associated_table))
+                if (this.User_no != record["user_no"].GetUint() || !_dic_table_by_no.TryGetValue(UserDataKey.ID_TB_MY_CMT_SIMPLE_DATA, out associated_table))
                     return;
 
                 BaseDataValue data_game_no = record["game_no"];
@@ -538,10 +538,10 @@ namespace FenroTro.AppLogic.Data
         private void CheckAssociatedTableAndProcessModifyRecord(Table table, Record record, SyncRecordModifyModel sync_modify_record_model)
         {
             // 채팅 로그 예외처리
-            if (9002 == table.No)
+            if (UserDataKey.ID_TB_COMMENT == table.No)
             {
                 Table associated_table;
-                if (this.User_no != record["user_no"].GetUint() || !_dic_table_by_no.TryGetValue(9001, out associated_table))
+                if (this.User_no != record["user_no"].GetUint() || !_dic_table_by_no.TryGetValue(UserDataKey.ID_TB_MY_CMT_SIMPLE_DATA, out associated_table))
                     return;
                 
                 // The column number is looked up by name in the schema, so the summary follows the

@@ -36,7 +36,7 @@ namespace FenroTro.AppLogic.Model
 
         public PRServerResponseModel()
         {
-            SetErrorCode(0);
+            SetErrorCode(ErrorServerCode.NO_ERROR);
         }
         public PRServerResponseModel(int error_code, string error_message = null)
         {
@@ -50,7 +50,7 @@ namespace FenroTro.AppLogic.Model
         {
             this.error_code = error_code;
 
-            if (error_code == 0)
+            if (error_code == ErrorServerCode.NO_ERROR)
             {
                 return;
             }

@@ -53,7 +53,7 @@ namespace FenroTro.AppLogic.Systems
 
 		public static bool CheckReleaseInLogicStep()
 		{
-			return 100 <= Config.Get.Logic_step;
+			return (int)LogicStep.RELEASE <= Config.Get.Logic_step;
 		}
 
 		/// <summary>
@@ -64,7 +64,7 @@ namespace FenroTro.AppLogic.Systems
 		{
 			// Starting value for the own user number, used by GetMyUserData until something sets
 			// My_user_no.
-			My_user_no = 10000u;
+			My_user_no = LRConst.LOCAL_USER_NO;
 
 			ClientDB.Init();
 			// Data init

@@ -174,7 +174,7 @@ namespace FenroTro.AppLogic.Systems {
 			string tag = ServerConnectorSys.Get.GetHttpTag(http_res_msg);
 			int server_api_no = InfoSys.Get.Server_api_info.GetServerApiNo(tag);
 			// fail CheckServerApiName or set NextCallback
-			if (-1 == server_api_no) { return; }
+			if (InvalidDataValue.INVALID_SERVER_API_NO == server_api_no) { return; }
 			_is_waiting_response = false;
 
 			// check fail http network error
@@ -193,8 +193,8 @@ namespace FenroTro.AppLogic.Systems {
 				// fail stream reading
 				if (null == pr_svr_res_model) {
 					success = false;
-					// 30005 is the local code used when the body is empty or cannot be parsed.
-					pr_svr_res_model = new PRServerResponseModel(30005, null);
+					// The local code used when the body is empty or cannot be parsed.
+					pr_svr_res_model = new PRServerResponseModel(ErrorCode.SYSTEM_FAIL_DESERIALIZE_JSON, null);
 				}
 				else if (ErrorServerCode.NO_ERROR != pr_svr_res_model.error_code) {
 					success = false;
@@ -246,7 +246,7 @@ namespace FenroTro.AppLogic.Systems {
 				ShowErrorSysMSGBoxTwoBtn(error_code, server_api_no);
 				return error_code;
 			}
-			else if (40000 <= error_code && error_code < 50000) {
+			else if (ErrorCode.BASE_CODE_SERVER <= error_code && error_code < 50000) {
 				switch (error_code) {
 				case ErrorServerCode.ERROR_FAIL_REQUIREMENT:
 					break;
@@ -341,12 +341,12 @@ namespace FenroTro.AppLogic.Systems {
 			int recommend_step = 0;
 			my_user_record["recommend_step"].GetData(ref recommend_step);
 			// The similar-user request is made only at recommend step 1.
-			if (1 != recommend_step) { return; }
+			if (LRConst.USER_RMD_STEP_FAVORITE_GENRE != recommend_step) { return; }
 
 			uint rating_cnt = 0;
 			my_user_record["rating_cnt"].GetData(ref rating_cnt);
 			// The exact match fires on the 15th rating only, not on every later one.
-			if (15u != rating_cnt) { return; }
+			if (LRConst.MIN_RAMEN_RATING_COUNT_TO_FIND_SIMILAR_USER != rating_cnt) { return; }
 
 			RequestServerSetUserMostSimilarUser(recommend_step, rating_cnt);
 		}

@@ -185,8 +185,8 @@ namespace FenroTro.AppLogic.Systems {
 
 				HttpClient client = new HttpClient {
 					// 16MB
-					MaxResponseContentBufferSize = 16000000,
-					Timeout = new TimeSpan(0, 0, 50)
+					MaxResponseContentBufferSize = ConstHttp.HTTP_CLIENT_MAX_RES_CONTENT_BYTE_SIZE,
+					Timeout = new TimeSpan(0, 0, ConstHttp.HTTP_CLIENT_TIME_OUT_SECOND)
 				};
 
 				http_req_msg.Content = new FormUrlEncodedContent(value_collection);
