@@ -78,8 +78,7 @@ namespace FenroTro.Droid.Services
             {
                 return;
             }
-            AdRequest.Builder addBuilder = new AdRequest.Builder();
-            _interstitial_ad.LoadAd(addBuilder.Build());
+            _interstitial_ad.LoadAd(new AdRequest.Builder().Build());
         }
 
         /// <summary>
@@ -164,8 +163,7 @@ namespace FenroTro.Droid.Services
             callback.RewardedAdLoaded = RewardedAdLoaded;
             callback.RewardedAdFailedToLoad = RewardedAdFailedToLoad;
 
-            AdRequest.Builder builer = new AdRequest.Builder();
-            _rewarded_ad.LoadAd(builer.Build(), callback);
+            _rewarded_ad.LoadAd(new AdRequest.Builder().Build(), callback);
             
             return true;
         }

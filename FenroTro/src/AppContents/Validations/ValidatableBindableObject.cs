@@ -62,8 +62,7 @@ namespace FenroTro.AppContents.Validations
             
             if (value is T)
             {
-                T new_value = (T)value;
-                Value = new_value;
+                Value = (T)value;
             }
         }
 

@@ -40,8 +40,7 @@ namespace FenroTro.AppContents.Validations
 
             if (value is T)
             {
-                T new_value = (T)value;
-                Value = new_value;
+                Value = (T)value;
             }
         }
 

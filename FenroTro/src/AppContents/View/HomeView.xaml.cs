@@ -63,7 +63,7 @@ namespace FenroTro.AppContents.View
         public void MoveToTopInRamenListView()
         {
             if( RamenListView == null ){ return ; }
-            System.Collections.IEnumerable sources = RamenListView.ItemsSource as System.Collections.IEnumerable;
+            System.Collections.IEnumerable sources = RamenListView.ItemsSource;
             if( sources == null ){ return ; }
             object top = sources.Cast<object>()?.FirstOrDefault();
             if( top == null ){ return ; }

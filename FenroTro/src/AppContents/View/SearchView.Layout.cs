@@ -58,7 +58,7 @@ namespace FenroTro.AppContents.View
 
             string Translate(string key)
             {
-                return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+                return (string)new TranslateExtension { Text = key }.ProvideValue(null);
             }
 
             // Page resources

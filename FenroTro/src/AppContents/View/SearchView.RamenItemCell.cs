@@ -29,7 +29,7 @@ namespace FenroTro.AppContents.View
         {
             // ProvideValue is given no service provider, so the extension must resolve the text
             // from Text alone.
-            return ((IMarkupExtension)new TranslateExtension { Text = text }).ProvideValue(null);
+            return new TranslateExtension { Text = text }.ProvideValue(null);
         }
 
         private Button CreateCardButton(string styleKey, string textKey, Thickness margin, string commandPath)
@@ -89,7 +89,7 @@ namespace FenroTro.AppContents.View
             var icon = new CachedImage
             {
                 Style = (Style)FindResource("StyleImageRamenIcon"),
-                ErrorPlaceholder = (ImageSource)new ImageSourceConverter().ConvertFromInvariantString((string)((IMarkupExtension)new DefaultRamenIconExt()).ProvideValue(null))
+                ErrorPlaceholder = (ImageSource)new ImageSourceConverter().ConvertFromInvariantString((string)new DefaultRamenIconExt().ProvideValue(null))
             };
             Grid.SetRow(icon, 0);
             Grid.SetColumn(icon, 0);

@@ -98,8 +98,7 @@ namespace FenroTro.AppContents.ViewModel
 		{
 			bool check_ramen_no = _vobj_selected_ramen_no.Validate();
 			bool check_ramen_rating = _vobj_selected_ramen_rating.Validate();
-			bool check_valid = check_ramen_no && check_ramen_rating;
-			return check_valid;
+			return check_ramen_no && check_ramen_rating;
 		}
 
 		// Page - Life Cycle
@@ -219,8 +218,6 @@ namespace FenroTro.AppContents.ViewModel
 				Is_busy = false;
 				return;
 			}
-
-			bool is_success = result.Success;
 
 			Is_busy = false;
 
@@ -536,9 +533,6 @@ namespace FenroTro.AppContents.ViewModel
 				_dic_ramen.Clear();
 			}
 
-			int cur_index = List_ramen.Count;
-			int i = 1;
-
 			foreach (var xe in lst_rd)
 			{
 				RamenModelInHome model = new RamenModelInHome();
@@ -551,9 +545,6 @@ namespace FenroTro.AppContents.ViewModel
 				// The indexer rather than Add, so a repeated Ramen_no replaces the entry instead
 				// of throwing. The list still holds both rows.
 				_dic_ramen[model.Ramen_no] = model;
-
-				cur_index++;
-				i++;
 			}
 
 			// 끝에 도달했는지 체크

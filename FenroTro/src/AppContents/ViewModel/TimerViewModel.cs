@@ -131,9 +131,7 @@ namespace FenroTro.AppContents.ViewModel
 
         public override Task<bool> OnViewDisappearingAsync(VisualElement view)
         {
-            var result = base.OnViewDisappearingAsync(view);
-
-            return result;
+            return base.OnViewDisappearingAsync(view);
         }
 
         protected override void SubscribeMC(MCSubscribeType type)

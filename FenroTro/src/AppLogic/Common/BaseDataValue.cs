@@ -278,8 +278,7 @@ namespace FenroTro.AppLogic.Common
 
             if (DataValueType.TYPE_BOOL == _data_value_type)
             {
-                bool bvalue = GetBool();
-                if (!bvalue)
+                if (!GetBool())
                 {
                     return Convert.ToString(0);
                 }

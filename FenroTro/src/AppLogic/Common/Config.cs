@@ -52,8 +52,7 @@ namespace FenroTro.AppLogic.Common
             var build = new StringBuilder(Get.Server_ip);
             build.Append(url_after_ip);
 
-            string result = build.ToString();
-            return result;
+            return build.ToString();
         }
 
         //============================================================

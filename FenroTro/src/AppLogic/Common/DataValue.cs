@@ -34,17 +34,17 @@ namespace FenroTro.AppLogic.Common
         public const int INVALID_INDEX = -1;                    // 인덱스 기본값.
         public const int INVALID_INT_VALUE = -1;                // 유효하지 않은 int 값.
         public const int INVALID_SERVER_API_NO = -1;            // 유효하지 않은 서버 API 번호.
-        public const uint INVALID_RAMEN_NO = (uint)0;           // 유효하지 않은 라면 번호.
-        public const uint INVALID_COMPANY_NO = (uint)0;         // 유효하지 않은 회사 번호.
-        public const uint INVALID_USER_NO = (uint)0;            // 유효하지 않은 로컬 유저 번호.
-        public const long INVALID_COMMENT_NO = (long)0;         // 유효하지 않은 코맨트 번호.
-        public const uint INVALID_PAGE_NO = (uint)0;            // 유효하지 않은 페이지 번호.
+        public const uint INVALID_RAMEN_NO = 0;           // 유효하지 않은 라면 번호.
+        public const uint INVALID_COMPANY_NO = 0;         // 유효하지 않은 회사 번호.
+        public const uint INVALID_USER_NO = 0;            // 유효하지 않은 로컬 유저 번호.
+        public const long INVALID_COMMENT_NO = 0;         // 유효하지 않은 코맨트 번호.
+        public const uint INVALID_PAGE_NO = 0;            // 유효하지 않은 페이지 번호.
         /// <summary>
         /// A real standard deviation is never negative, so -1 cannot be confused with a valid
         /// result.
         /// </summary>
         public const float INVALID_STANDARD_DEVIATION = -1f;    // 유효하지 않은 표준 편차 값.
-        public const uint INVALID_SERIES_NO = (uint)0;          // 유효하지 않은 시리즈 No.
+        public const uint INVALID_SERIES_NO = 0;          // 유효하지 않은 시리즈 No.
     }
 
     /// <summary>

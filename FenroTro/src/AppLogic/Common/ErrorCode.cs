@@ -14,31 +14,31 @@ namespace FenroTro.AppLogic.Common
         //*********************************************
         // 클라이언트 -> 서버 전송 메시지 에러코드.
         //*********************************************
-        public const int SUCCESS                                = (int)0;
-        public const int NO_ERROR                               = (int)0;
-        public const int CLIENT_HAVE_NO_ERROR                   = (int)0;
+        public const int SUCCESS                                = 0;
+        public const int NO_ERROR                               = 0;
+        public const int CLIENT_HAVE_NO_ERROR                   = 0;
 
         //*********************************
         // 기본 에러 코드.
         //*********************************
-        public const int SUCCESS_FROM_SERVER                    = (int)0;
+        public const int SUCCESS_FROM_SERVER                    = 0;
 
-        public const int BASE_CODE_INIT_CLIENT                  = (int)10000;
-        public const int BASE_CODE_RUN_CLIENT                   = (int)20000;
-        public const int BASE_CODE_SYSTEM                       = (int)30000;   // (클라이언트 -> 서버 전송 / 서버 -> 클라이언트 전송) 시스템.
-        public const int BASE_CODE_SERVER                       = (int)40000;   // (클라이언트 -> 서버 전송 / 서버 -> 클라이언트 전송) 서버.
+        public const int BASE_CODE_INIT_CLIENT                  = 10000;
+        public const int BASE_CODE_RUN_CLIENT                   = 20000;
+        public const int BASE_CODE_SYSTEM                       = 30000;   // (클라이언트 -> 서버 전송 / 서버 -> 클라이언트 전송) 시스템.
+        public const int BASE_CODE_SERVER                       = 40000;   // (클라이언트 -> 서버 전송 / 서버 -> 클라이언트 전송) 서버.
 
-        public const int SYSTEM_REQUEST_TIME_OUT                = (int)30001;   // 시스템 : 요청 시간 초과.
-        public const int SYSTEM_REQUEST_FAILED                  = (int)30002;   // 시스템 : 요청 실패.
-        public const int SYSTEM_JSON_PARSE_ERROR                = (int)30003;   // 시스템 : json 파싱 실패.
+        public const int SYSTEM_REQUEST_TIME_OUT                = 30001;   // 시스템 : 요청 시간 초과.
+        public const int SYSTEM_REQUEST_FAILED                  = 30002;   // 시스템 : 요청 실패.
+        public const int SYSTEM_JSON_PARSE_ERROR                = 30003;   // 시스템 : json 파싱 실패.
 
-        public const int SYSTEM_NOT_EXIST_JSON_ERROR_CODE       = (int)30004;   // 시스템 : json error code 항목이 존재하지 않음.
-        public const int SYSTEM_FAIL_DESERIALIZE_JSON           = (int)30005;   // 시스템 : json deserialzie 실패.
+        public const int SYSTEM_NOT_EXIST_JSON_ERROR_CODE       = 30004;   // 시스템 : json error code 항목이 존재하지 않음.
+        public const int SYSTEM_FAIL_DESERIALIZE_JSON           = 30005;   // 시스템 : json deserialzie 실패.
 
         /// <summary>
         /// Server-range code (40000 base), e.g. 40401 for a comment that was already deleted.
         /// </summary>
-        public const int ALREADY_DELETED_COMMENT                = (int)40401;   // 이미 삭제된 게임 코맨트.
+        public const int ALREADY_DELETED_COMMENT                = 40401;   // 이미 삭제된 게임 코맨트.
     }
 
     /// <summary>
@@ -46,10 +46,10 @@ namespace FenroTro.AppLogic.Common
     /// </summary>
     public class ErrorServerCode
     {
-        public const int NO_ERROR                               = (int)0;
-        public const int ERROR_FAIL_REQUIREMENT                 = (int)40001;
-        public const int ERROR_FAIL_RESPONSE                    = (int)40002;
-        public const int ERROR_FAIL_IN_SERVER                   = (int)40003;
-        public const int ERROR_INVALID_UPLOAD                   = (int)40004;
+        public const int NO_ERROR                               = 0;
+        public const int ERROR_FAIL_REQUIREMENT                 = 40001;
+        public const int ERROR_FAIL_RESPONSE                    = 40002;
+        public const int ERROR_FAIL_IN_SERVER                   = 40003;
+        public const int ERROR_INVALID_UPLOAD                   = 40004;
     }
 }

@@ -207,8 +207,7 @@ namespace FenroTro.AppLogic.Common
 
 		public static string GetFilePath(string file_name)
 		{
-			var file_path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), file_name);
-			return file_path;
+			return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), file_name);
 		}
 
 		/// <summary>
@@ -1272,8 +1271,7 @@ namespace FenroTro.AppLogic.Common
 		{
 			if (0 < available_class)
 			{
-				string txt_id = "TXT_ID_F_YEARS_AND_OLDER";
-				return ClientDB.GetTextFormat(txt_id, available_class);
+				return ClientDB.GetTextFormat("TXT_ID_F_YEARS_AND_OLDER", available_class);
 			}
 			else if (0 == available_class)
 			{
@@ -1322,7 +1320,7 @@ namespace FenroTro.AppLogic.Common
 			// "1200+".
 			for (int i = 100; divider <= i; i /= divider)
 			{
-				int divider_count = (int)(rating_count / i);
+				int divider_count = rating_count / i;
 				if (0 < divider_count)
 				{
 					int remainder = rating_count % i;
@@ -1353,7 +1351,7 @@ namespace FenroTro.AppLogic.Common
 
 			for (int i = 100; divider <= i; i /= divider)
 			{
-				int divider_count = (int)(comment_count / i);
+				int divider_count = comment_count / i;
 				if (0 < divider_count)
 				{
 					int remainder = comment_count % i;

@@ -222,7 +222,7 @@ namespace FenroTro.AppLogic.Data
                 // clear_table is ignored. An entry with neither key is skipped.
                 if (temp_jobject_table.ContainsKey("record_array"))
                 {
-                    SyncTableUpdateModel sync_table_update_model = (temp_jobject_table as JToken).ToObject<SyncTableUpdateModel>();
+                    SyncTableUpdateModel sync_table_update_model = temp_jobject_table.ToObject<SyncTableUpdateModel>();
                     if(sync_table_update_model == null)
                         continue;
                     
@@ -230,7 +230,7 @@ namespace FenroTro.AppLogic.Data
                 }
                 else if (temp_jobject_table.ContainsKey("clear_table"))
                 {  
-                    SyncTableClearModel sync_table_clear_model = (temp_jobject_table as JToken).ToObject<SyncTableClearModel>();
+                    SyncTableClearModel sync_table_clear_model = temp_jobject_table.ToObject<SyncTableClearModel>();
                     if (sync_table_clear_model == null)
                         continue;
                     
@@ -275,7 +275,7 @@ namespace FenroTro.AppLogic.Data
                 if (temp_record.ContainsKey("modify_record_column_array"))
                 {
                     // json -> class 포맷으로 캐스팅
-                    SyncRecordModifyModel sync_record_modify_model = (temp_record as JToken).ToObject<SyncRecordModifyModel>();
+                    SyncRecordModifyModel sync_record_modify_model = temp_record.ToObject<SyncRecordModifyModel>();
                     if (sync_record_modify_model == null)
                         continue;
 
@@ -285,7 +285,7 @@ namespace FenroTro.AppLogic.Data
                 else if (temp_record.ContainsKey("add_record_array"))
                 {
                     // json -> class 포맷으로 캐스팅
-                    SyncRecordAddModel sync_record_add_model = (temp_record as JToken).ToObject<SyncRecordAddModel>();
+                    SyncRecordAddModel sync_record_add_model = temp_record.ToObject<SyncRecordAddModel>();
                     if (sync_record_add_model == null)
                         continue;
 
@@ -302,7 +302,7 @@ namespace FenroTro.AppLogic.Data
                 else if (temp_record.ContainsKey("delete_record"))
                 {
                     // json -> class 포맷으로 캐스팅
-                    SyncRecordDeleteModel sync_record_delete_model = (temp_record as JToken).ToObject<SyncRecordDeleteModel>();
+                    SyncRecordDeleteModel sync_record_delete_model = temp_record.ToObject<SyncRecordDeleteModel>();
                     if (sync_record_delete_model == null)
                         continue;
 

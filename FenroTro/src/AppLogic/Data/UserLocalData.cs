@@ -74,9 +74,7 @@ namespace FenroTro.AppLogic.Data
                 return "";
             }
 
-            string result = PREFIX_USER_LOCAL_DATA + key + "_";
-
-            return result;
+            return PREFIX_USER_LOCAL_DATA + key + "_";
         }
 
         /// <summary>
@@ -92,8 +90,7 @@ namespace FenroTro.AppLogic.Data
                 return "";
             }
 
-            string result = user_no.ToString() + "_" + key;
-            return result;
+            return user_no.ToString() + "_" + key;
         }
 
         //============================================================

@@ -119,15 +119,13 @@ namespace FenroTro.AppContents.ViewModel.Base
 
         protected bool CheckEnterAppearState()
         {
-            StateViewModel state_view_model = StateViewModel.APPEAR;
-            return UISys.Get.IsAppearingViewModel(this, state_view_model);
+            return UISys.Get.IsAppearingViewModel(this, StateViewModel.APPEAR);
         }
 
         protected bool CheckEnterDisappearState()
         {
             // Disappearing is allowed only from APPEAR or CUR_PAGE_CHNAGED, so a second disappear
             // does not unsubscribe again.
-            StateViewModel state_view_model = Cur_state_view_model;
 
             if (Cur_state_view_model == StateViewModel.APPEAR)
             {
